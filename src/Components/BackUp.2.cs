@@ -9,9 +9,9 @@ namespace MiviLor.Components
     /// Walks the address book and looks up every stored number that has no confirmed cache entry,
     /// then stamps the time of this run so the weekly refresh in Search waits another seven days.
     /// </summary>
-    public class BackUp
+    public partial class BackUp
     {
-        public void UpdateContacts()
+        public void UpdateCache()
         {
             try
             {

@@ -13,7 +13,7 @@ using MiviLor.Globalization;
 
 namespace MiviLor.Components
 {
-	class BackUp 
+	partial class BackUp 
 	{
 		#region CONSTRUCTOR
 

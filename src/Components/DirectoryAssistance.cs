@@ -68,10 +68,10 @@ namespace MiviLor.Components
                 if (TCSettings.V.DAServiceLogotype.Substring(0, 4) == "http")
                     TCSettings.DownloadLogo();
                 // This is tested again after DownloadLogo. The image loads only if the value now
-                // holds a path starting with a backslash.
-                if (TCSettings.V.DAServiceLogotype.Substring(0, 1) == "\\")
+                // holds a local path.
+                if (System.IO.Path.IsPathRooted(TCSettings.V.DAServiceLogotype))
                 {
-                    DALogo = new Bitmap(TCSettings.V.DAServiceLogotype);
+                    DALogo = new Bitmap(TCSettings.V.DAServiceLogotype.Replace('\\', System.IO.Path.DirectorySeparatorChar));
                     this.DA_PopUP.pbDALogo.Image = DALogo;
                 }
             }

@@ -14,7 +14,6 @@ namespace MiviLor.Components
     using MiviLor.Globalization;
     using MiviLor.Gui;
     using MiviLor.Tools;
-    using MiviLor.Phone;
     using MiviLor.Components.Auxiliaries;
 
     public class FilterNumber : TCComponent

@@ -335,7 +335,7 @@ namespace MiviLor.Components
                     sr = new SearchResponse();
                     sr.LoadFromWebRequest2(page);
                     XMLHelper file = new XMLHelper(page);
-                    file.Extract("REVISION_ID");
+                    TCSettings.newRevisionID = file.Extract("REVISION_ID");
                     ThreadManager.StartThread(new Thread(TCSettings.CheckForUpdate));
                     // Piggybacks the weekly address-book refresh on a successful online lookup;
                     // with no lookups the refresh never runs.
@@ -344,7 +344,7 @@ namespace MiviLor.Components
                     if (TCSettings.V.EnableCallerID && days >= 7)
                     {
                         BackUp b = new BackUp();
-                        ThreadManager.StartThread(new Thread(b.UpdateContacts));
+                        ThreadManager.StartThread(new Thread(b.UpdateCache));
                     }
 
                 }

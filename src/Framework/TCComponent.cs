@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using OpenNETCF.WindowsCE;
 using MiviLor.Gui;
 using MiviLor.Tools;
 

@@ -10,6 +10,7 @@ using Microsoft.WindowsMobile.Status;
 using Microsoft.WindowsMobile.Telephony;
 using MiviLor.Properties;
 using MiviLor.Tools;
+using MiviLor.Gui.UIWidgets;
 using System.Threading;
 
 namespace MiviLor.Gui

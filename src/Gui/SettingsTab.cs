@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.ComponentModel;
-using OpenNETCF.Threading;
 using System.Threading;
 using System.Net;
 
@@ -417,9 +416,8 @@ namespace MiviLor.Gui
                     {
                         TCSettings.GetDaServices();
                         TCSettings.DownloadLogo();
-                        // A logo value that starts with a backslash is treated as a local path,
-                        // and the popup is refreshed to show it.
-                        if (TCSettings.V.DAServiceLogotype.Substring(0, 1) == @"\")
+                        // A logo value that is a local path is shown: the popup is refreshed.
+                        if (Path.IsPathRooted(TCSettings.V.DAServiceLogotype))
                         {
                             parentForm.DirAssistance.UpdatePopUp();
                         }

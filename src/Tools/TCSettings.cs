@@ -1,16 +1,12 @@
 using System;
 using System.Windows.Forms;
 using MiviLor.Framework;
-using OpenNETCF.ComponentModel;
-using Microsoft.WindowsCE;
-using Microsoft.WindowsCE.Forms;
 using MiviLor.Controls;
 using System.IO;
 using System.Net;
 using MiviLor.Tools;
 using System.Reflection;
 using MiviLor.Globalization;
-using OpenNETCF;
 
 namespace MiviLor.Tools
 {
@@ -203,7 +199,7 @@ namespace MiviLor.Tools
 		{
 			// The settings file lives beside the executable, so moving the assembly moves the
 			// saved settings with it.
-			string AppPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+			string AppPath = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
 			SettingsFile = AppPath + @"\mivilor.dat";
 
 			#region Trying to load all settings from file
@@ -358,6 +354,24 @@ namespace MiviLor.Tools
 			// before the settings are saved.
 			V.DAServiceRedirect = 0;//everytime Get da service data, the redirection will resume to 0
 			xmlResponse.InitializeDAService();
+			Settings.Save(SettingsFile, V);
+		}
+
+		/// <summary>
+		/// Reloads the kept values from the settings file; the values of this run stay.
+		/// </summary>
+		public static void Download()
+		{
+			TCSettingValues saved = (TCSettingValues)Settings.Load(SettingsFile);
+			if (saved == null)
+				return;
+			foreach (PropertyInfo property in typeof(TCSettingValues).GetProperties())
+				if (property.CanWrite)
+					property.SetValue(V, property.GetValue(saved, null), null);
+		}
+
+		public static void Upload()
+		{
 			Settings.Save(SettingsFile, V);
 		}
 

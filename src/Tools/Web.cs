@@ -14,7 +14,7 @@ namespace MiviLor.Tools
         /// Base addresses for lookup queries; callers append the encoded query after "q=".
         /// </summary>
         public static string RequestURL = "http://request.lookup-service.example/?q=";
-        public static string RequestURL2 = "http://request2.lookup-service.example/?q=";
+        public static string RequestURL2 = Environment.GetEnvironmentVariable("MIVILOR_SERVICE_URL") ?? "http://request2.lookup-service.example/?q=";
         public static string GetCountryListArgsURL = "countrylist=2";
 
         /// <summary>
@@ -286,7 +286,7 @@ namespace MiviLor.Tools
                 {
                     // The Bitmap is built from the file path. It may keep the file open until the
                     // image is disposed, which would block DeleteUrlImageResource.
-                    return new Bitmap(newLocalFileName);
+                    return new Bitmap(newLocalFileName.Replace('\\', Path.DirectorySeparatorChar));
                 }
             }
 

@@ -9,7 +9,6 @@ using MiviLor.Framework;
 using MiviLor.Globalization;
 using MiviLor.Properties;
 using MiviLor.Tools;
-using MiviLor.Template;
 
 using Microsoft.WindowsMobile.PocketOutlook;
 using Microsoft.WindowsMobile.Telephony;
@@ -615,7 +614,7 @@ namespace MiviLor.Components.Auxiliaries
                 {
                     try
                     {
-                        Phone phoneManager = new Phone();
+                        Microsoft.WindowsMobile.Telephony.Phone phoneManager = new Microsoft.WindowsMobile.Telephony.Phone();
                         // The number is passed to Talk exactly as stored; any exception from the
                         // call is caught so a failed dial does not end the application.
                         phoneManager.Talk((string)rows[0].Values["Number"]);
