@@ -34,6 +34,7 @@ namespace Microsoft.WindowsMobile
         {
             state[SystemProperty.PhoneOperatorName] = "Stand-in Operator";
             state[SystemProperty.WiFiStateConnected] = true;
+            state[SystemProperty.PhoneIncomingCall] = state[SystemProperty.PhoneCallCalling] = state[SystemProperty.PhoneCallTalking] = false;
             try
             {
                 StubSetEndKeyHandler(endKey);

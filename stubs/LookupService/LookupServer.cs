@@ -122,8 +122,8 @@ namespace LookupService
 		/// <summary>
 		/// Undoes Web.EncryptURLArgs: hex → ASCII, then per value the DataHexAsc escapes and the
 		/// UrlEncode. DataHexAsc already took one level off ssv_fn and off the "%2b" of
-		/// mix_search_string. A part whose name equals its value is a piece of the previous value
-		/// that EncryptURLArgs split off at an '&amp;'.
+		/// mix_search_string. A part whose name equals its value or is no plain word is a piece of
+		/// the previous value that EncryptURLArgs split off at an '&amp;'.
 		/// </summary>
 		public static Dictionary<string, string> Decode(string hex)
 		{
@@ -143,10 +143,11 @@ namespace LookupService
 				value = Unescape(value);
 				if (name != "ssv_fn")
 					value = Unescape(value);
-				if (name == value && last != null)
-					args[last] += "&" + name;
-				else if (name.Length > 0)
+				bool piece = name == value || !name.All(c => char.IsLetterOrDigit(c) || c == '_');
+				if (!piece)
 					args[last = name] = value;
+				else if (last != null)
+					args[last] += "&" + name + (name == value ? "" : "=" + value);
 			}
 			return args;
 		}
