@@ -502,7 +502,7 @@ namespace MiviLor.Components
             if (TCSettings.V.EnableMiviLor && Showing)
             {
                 Showing = false;
-                PopUp.Instance.Show(false);
+                PopUp.Instance.Close();
             }
             else
             {

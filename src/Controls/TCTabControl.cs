@@ -125,7 +125,7 @@ namespace MiviLor.Controls
 			tab.Name = name;
 			tab.Button = new Label();
 			tab.Button.Text = name;
-			tab.Button.Font = new Font("Tahoma", 6F, FontStyle.Regular);
+			tab.Button.Font = new Font("Tahoma", 5.5F, FontStyle.Regular);
 			tab.Button.ForeColor = Color.White;
 			tab.Button.Image = imageUnselected;
 			tab.Button.ImageAlign = ContentAlignment.TopCenter;

@@ -45,6 +45,15 @@ namespace MiviLor.Framework
 		private Settings settings;
 
 		/// <summary>
+		/// The pages start work in their constructors and in Initialize that reports back
+		/// through Invoke, so the page gets its window at once, as it does on the device.
+		/// </summary>
+		public TCTab()
+		{
+			this.CreateHandle();
+		}
+
+		/// <summary>
 		/// Called once by the component after its settings are set.
 		/// </summary>
 		public virtual void Initialize()

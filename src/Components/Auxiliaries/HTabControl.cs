@@ -35,6 +35,10 @@ namespace MiviLor.Components.Auxiliaries
         private PictureBox btnFilter;
         private TextBox txtInfo;
         private LinkLabel lblClear;
+        private LinkLabel lblAll;
+        private LinkLabel lblMonth;
+        private LinkLabel lblWeek;
+        private LinkLabel lblToday;
         private Panel panel1;
         private PictureBox btnAdd;
         private ListView listView;
@@ -70,6 +74,10 @@ namespace MiviLor.Components.Auxiliaries
             ListViewItem listViewItem5 = new ListViewItem();
             this.panelUp = new Panel();
             this.lblClear = new LinkLabel();
+            this.lblAll = new LinkLabel();
+            this.lblMonth = new LinkLabel();
+            this.lblWeek = new LinkLabel();
+            this.lblToday = new LinkLabel();
             this.imageList = new ImageList();
             this.contextMenu = new ContextMenu();
             this.menuItem1 = new MenuItem();
@@ -92,6 +100,10 @@ namespace MiviLor.Components.Auxiliaries
             // panelUp
             // 
             this.panelUp.Controls.Add(this.lblClear);
+            this.panelUp.Controls.Add(this.lblAll);
+            this.panelUp.Controls.Add(this.lblMonth);
+            this.panelUp.Controls.Add(this.lblWeek);
+            this.panelUp.Controls.Add(this.lblToday);
             this.panelUp.Dock = DockStyle.Top;
             this.panelUp.Location = new Point(0, 0);
             this.panelUp.Name = "panelUp";
@@ -105,6 +117,38 @@ namespace MiviLor.Components.Auxiliaries
             this.lblClear.TabIndex = 4;
             this.lblClear.Text = "Clear";
             this.lblClear.Click += new EventHandler(this.lblClean_Click);
+            // 
+            // lblAll
+            // 
+            this.lblAll.Location = new Point(55, 0);
+            this.lblAll.Name = "lblAll";
+            this.lblAll.Size = new Size(35, 18);
+            this.lblAll.Text = "All";
+            this.lblAll.Click += new EventHandler(this.lblAll_Click);
+            // 
+            // lblMonth
+            // 
+            this.lblMonth.Location = new Point(90, 0);
+            this.lblMonth.Name = "lblMonth";
+            this.lblMonth.Size = new Size(45, 18);
+            this.lblMonth.Text = "Month";
+            this.lblMonth.Click += new EventHandler(this.lblMonth_Click);
+            // 
+            // lblWeek
+            // 
+            this.lblWeek.Location = new Point(135, 0);
+            this.lblWeek.Name = "lblWeek";
+            this.lblWeek.Size = new Size(45, 18);
+            this.lblWeek.Text = "Week";
+            this.lblWeek.Click += new EventHandler(this.lblWeek_Click);
+            // 
+            // lblToday
+            // 
+            this.lblToday.Location = new Point(180, 0);
+            this.lblToday.Name = "lblToday";
+            this.lblToday.Size = new Size(45, 18);
+            this.lblToday.Text = "Today";
+            this.lblToday.Click += new EventHandler(this.lblToday_Click);
             // 
             // imageList
             // 
@@ -275,6 +319,10 @@ namespace MiviLor.Components.Auxiliaries
         private void LocalizeControls()
         {
             lblClear.Text = L.e("Clear");
+            lblAll.Text = L.e("All");
+            lblMonth.Text = L.e("Month");
+            lblWeek.Text = L.e("Week");
+            lblToday.Text = L.e("Today");
         }
         #endregion
 
