@@ -78,8 +78,12 @@ namespace MiviLor.Tests
 		/// </summary>
 		public void Click(object control, string handler)
 		{
-			MethodInfo method = control.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic);
-			Main.Invoke((MethodInvoker)(() => method.Invoke(control, new object[] { null, EventArgs.Empty })));
+			Main.Invoke((MethodInvoker)(() => Click(control, handler, null)));
+		}
+
+		public static void Click(object control, string handler, object unused)
+		{
+			control.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { null, EventArgs.Empty });
 		}
 
 		public static T Field<T>(object owner, string name)

@@ -35,19 +35,21 @@ namespace MiviLor.Tests
 		}
 
 		[Fact]
-		public void RingFromADirectoryNumberIsLookedUpOnlineThenFromTheCache()
+		public void RingFromADirectoryNumberIsLookedUpOnlineWithItsLogoThenFromTheCache()
 		{
 			int rows = HistoryRows((int)SearchTypeProtocol.Incoming);
-			SearchResponse first = Lookup(() => Device.Ring("+4722334455"));
+			PictureBox logo = App.Field<PictureBox>(PopUp.Instance, "pbLogo");
+			SearchResponse first = Lookup(() => Device.Ring("+4687654321"));
 			Assert.True(first.FoundResult);
-			Assert.Equal("Nordvik Rørlegger AS", first.Contact.Name);
-			Assert.NotEqual("", first.PaymentUrl);
+			Assert.Equal("Café Solrosen", first.Contact.Name);
+			Assert.NotEqual("", first.Version);
 			Assert.Equal(rows + 1, HistoryRows((int)SearchTypeProtocol.Incoming));
+			App.WaitFor(() => logo.Image.Width == 1);
 			App.WaitFor(() => !PopUp.Instance.Visible);
 
-			SearchResponse second = Lookup(() => Device.Ring("+4722334455"));
-			Assert.Equal("Nordvik Rørlegger AS", second.Contact.Name);
-			Assert.Equal("", second.PaymentUrl);
+			SearchResponse second = Lookup(() => Device.Ring("+4687654321"));
+			Assert.Equal("Café Solrosen", second.Contact.Name);
+			Assert.Equal("", second.Version);
 		}
 
 		[Fact]

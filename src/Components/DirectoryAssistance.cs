@@ -253,6 +253,7 @@ namespace MiviLor.Components
 
             int triesLeft = 3;
             List<DAServiceLogNode> failedNodes = new List<DAServiceLogNode>();
+            List<DAServiceLogNode> sentNodes = TCSettings.V.DAServiceLog;
             do
             {
                 try
@@ -270,15 +271,16 @@ namespace MiviLor.Components
                             Settings.Save(TCSettings.SettingsFile, TCSettings.V);
                             return;
                         }
-                        // FAILED_TO_SAVE_MULTIPLE is a pipe-separated list of DAServiceLog
-                        // indexes. For example, "0|3" resends entries 0 and 3.
+                        // FAILED_TO_SAVE_MULTIPLE is a pipe-separated list of indexes into the batch
+                        // just sent. For example, "0|3" resends entries 0 and 3 of that batch.
                         if (!string.IsNullOrEmpty(failedIndexes))
                         {
-                            failedNodes.Clear();
+                            failedNodes = new List<DAServiceLogNode>();
                             foreach (string index in failedIndexes.Split('|'))
                             {
-                                failedNodes.Add(TCSettings.V.DAServiceLog[int.Parse(index)]);
+                                failedNodes.Add(sentNodes[int.Parse(index)]);
                             }
+                            sentNodes = failedNodes;
                             callLogXml = XMLHelper.DALogConvertToXml(failedNodes);
                         }
                     }
