@@ -69,6 +69,9 @@ namespace MiviLor
                 SQLHelper.Stop();
                 System.Threading.ThreadManager.StopThreads();
             }
+            // The windows cancel their Closing, which stops Application.Exit here, so the
+            // process ends itself once everything is closed.
+            Environment.Exit(0);
         }
     }
 }
