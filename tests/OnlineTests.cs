@@ -93,7 +93,7 @@ namespace MiviLor.Tests
 			Device.Answer();
 			System.Threading.Thread.Sleep(1000);
 			Device.Hangup();
-			System.Threading.Thread.Sleep(5000);
+			System.Threading.Thread.Sleep(6000);
 			Assert.Empty(app.Server.Posts(id));
 			Device.Ring("+4930123456", "Hans");
 			System.Threading.Thread.Sleep(500);
