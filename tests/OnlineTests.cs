@@ -53,6 +53,9 @@ namespace MiviLor.Tests
 			FTabControl tab = (FTabControl)TCComponentLoader.Get(typeof(Facebook).FullName).TabControl;
 			ListView list = App.Field<ListView>(tab, "listViewContacts");
 			App.WaitFor(() => list.Items.Count > 0 && list.Items[0].ImageIndex == 0);
+			// The box and the reload button shown after the check get their windows on the program's thread, which paints them and takes their clicks.
+			Control enable = App.Field<Control>(tab, "cbEnable"), reload = App.Field<Control>(tab, "btnLoadContacts");
+			Assert.False((bool)app.Main.Invoke((Func<bool>)(() => enable.InvokeRequired || reload.InvokeRequired)));
 			app.Main.BeginInvoke((MethodInvoker)(() => list.Items[0].Selected = true));
 			app.Main.BeginInvoke((MethodInvoker)(() => App.Click(tab, "listViewContacts_SelectedIndexChanged", null)));
 			SelectFacebookFriend select = Shown<SelectFacebookFriend>();

@@ -209,9 +209,10 @@ namespace MiviLor.Components.Auxiliaries
         if (parent.V.Registered)
         {
           btnSetup.Invoke(new EventHandler(ChangeVisibleSetupButton));
-          btnLoadContacts.Invoke(new EventHandler(ChangeVisibleRefreshButton));
+          // The two hidden controls have no window yet: Invoke through the page, which has one.
+          this.Invoke(new EventHandler(ChangeVisibleRefreshButton));
           panel2.Invoke(new EventHandler(ChangeVisibleSetupButton));
-          cbEnable.Invoke(new EventHandler(ChangeVisibleCbEnable));
+          this.Invoke(new EventHandler(ChangeVisibleCbEnable));
           // The contact list is built on its own thread so the network check does not wait on the
           // phonebook scan.
           System.Threading.ThreadManager.StartThread(new System.Threading.Thread(CreateList));
