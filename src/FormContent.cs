@@ -286,6 +286,7 @@ namespace MiviLor
         private void phoneIncomingCall_Changed(object sender, Microsoft.WindowsMobile.Status.ChangeEventArgs args)
         {
             String name = (String)Microsoft.WindowsMobile.Status.SystemState.GetValue(Microsoft.WindowsMobile.Status.SystemProperty.PhoneIncomingCallerNumber);
+            Tools.TCSettings.V.LastNumberToShow = name;
             try
             {
                 Tools.TCSettings.V.LastNumberToCompare = System.Text.RegularExpressions.Regex.Replace(name, @"[^\w\.]", "");

@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using MiviLor.Gui;
 using MiviLor.Tools;
 using MiviLor.Framework;
+using MiviLor.Globalization;
 using System.IO;
 
 namespace MiviLor
@@ -33,11 +34,11 @@ namespace MiviLor
                 // arguments do not.
                 Application.Run(new FormContent(args.Length == 1));
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-               
+                // The failure is shown to the user; cleanup in finally still runs.
+                MessageBox.Show(ex.Message, L.e("Error"));
             }
-            // Exceptions from the run are swallowed, so cleanup in finally always runs.
             try////el motiu del exit es propagar un event que tanca l'aplicacio.
             {
                 Application.Exit();

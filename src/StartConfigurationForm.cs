@@ -391,6 +391,7 @@ namespace MiviLor
             {
                 Result = DialogResult.Cancel;
                 Close();
+                return;
             }
 
             countryList.UpdateList();
@@ -544,8 +545,13 @@ namespace MiviLor
         /// </summary>
         private void SendCountry()
         {
-            if (countrySelected.CompareTo(TCSettings.V.Country) == 0)
-            { return; }
+            // Country holds the country ID, as SaveChanges stores it; CountryID is the current pick
+            // or the one already stored.
+            if (TCSettings.V.CountryID == TCSettings.V.Country)
+            {
+                Invoke(new EventHandler(onFacebookReady));
+                return;
+            }
 
             String url =
                 Web.RequestURL2;
@@ -575,7 +581,7 @@ namespace MiviLor
 
                 // The local country is updated and saved only after the server request returns
                 // without an exception.
-                TCSettings.V.Country = countrySelected;
+                TCSettings.V.Country = TCSettings.V.CountryID;
                 Settings.Save(TCSettings.SettingsFile, TCSettings.V);
 
             }

@@ -209,11 +209,9 @@ namespace MiviLor.Components
             try
             {
                 string response = Web.GetPage(url);
-                // An empty reply returns without keeping the log locally.
-                if (string.IsNullOrEmpty(response))
-                    return;
+                // An empty reply, as when the network is down, keeps the log locally like FALSE.
                 XMLHelper helper = new XMLHelper(response);
-                string savedCallLog = helper.Extract("SAVED_CALL_LOG");
+                string savedCallLog = string.IsNullOrEmpty(response) ? "FALSE" : helper.Extract("SAVED_CALL_LOG");
                 // FALSE keeps the entry for a later batch send. TRUE with a backlog flushes the
                 // stored entries.
                 if (savedCallLog == "FALSE")
@@ -252,7 +250,8 @@ namespace MiviLor.Components
                 return;
 
             int triesLeft = 3;
-            List<DAServiceLogNode> failedNodes = new List<DAServiceLogNode>();
+            // Until the service names the failed entries, every entry of the batch counts as failed.
+            List<DAServiceLogNode> failedNodes = new List<DAServiceLogNode>(TCSettings.V.DAServiceLog);
             List<DAServiceLogNode> sentNodes = TCSettings.V.DAServiceLog;
             do
             {
@@ -290,10 +289,10 @@ namespace MiviLor.Components
                 }
                 triesLeft--;
             }
-            while (triesLeft != 0 && (savedCallLog == "FALSE" || !string.IsNullOrEmpty(failedIndexes)));
+            while (triesLeft != 0 && savedCallLog != "TRUE");
 
             // From the second unsuccessful batch on, the stored log is dropped. Before that, only
-            // the failed nodes are kept. With none, the list is cleared in memory without saving.
+            // the failed nodes are kept.
             TCSettings.V.DAServiceTriesToSendMultipleCallLog++;
             if (TCSettings.V.DAServiceTriesToSendMultipleCallLog >= 2)
             {

@@ -82,6 +82,7 @@ namespace MiviLor.Components
         private void searchNumber_onOperationDone(object sender, EventArgs e)
         {
             PopUpInterfaceComponents popUpComponents = null;
+            bool operationDone = false;
             // Only numbers found in the phone's contacts are used. Their note must be XML holding
             // mivilor/facebook/fid and picture nodes. Any other note throws, the exception is
             // swallowed, and popUpComponents stays null.
@@ -105,6 +106,7 @@ namespace MiviLor.Components
                         PopUp.Instance.Show(true);
                         PopUp.Instance.UpdateInterface(this, new PopUpInterfaceComponents(false, (string)null, (string)null, L.e("Loading Facebook status..."), (Image)null, (Image)null, logoImage, new FontProperties(10, Color.FromArgb(59, 89, 151), Color.White), new FontProperties(9, Color.White, Color.Black), new FontProperties(9, Color.White, Color.FromArgb(66, 66, 66))));
                         this.OnOperationDone(this, EventArgs.Empty);
+                        operationDone = true;
                         try
                         {
                             string page = Web.GetPage(Web.RequestURL2 + Web.EncryptURLArgs("app=facebook&action=friend_status&registerid=" + TCSettings.V.RegisterID + "&fid=" + fid));
@@ -165,7 +167,8 @@ namespace MiviLor.Components
             }
             // This runs even when nothing matched, so the popup may receive null components.
             PopUp.Instance.UpdateInterface(this, popUpComponents);
-            this.OnOperationDone(this, EventArgs.Empty);
+            if (!operationDone)
+                this.OnOperationDone(this, EventArgs.Empty);
             TCComponent searchNumber = TCComponentLoader.Get(typeof(PhoneNumberSearch).FullName);
             if (searchNumber == null)
                 return;

@@ -104,7 +104,7 @@ namespace MiviLor.Components
                     // The list row is added only after the server confirms the save, so the list
                     // mirrors server state.
                     if (addItem)
-                        (this.tabControl as FNTabControl).AddItem(DateTime.Now.ToString("yyyy/MM/dd hh:mm"), phoneNumber);
+                        (this.tabControl as FNTabControl).AddItem(DateTime.Now.ToString("yyyy/MM/dd HH:mm"), phoneNumber);
                 }
                 else
                 {
@@ -185,8 +185,8 @@ namespace MiviLor.Components
                     string phoneNumber = (string)items[i].Tag;
                     // Suffix match against the stored number, so a filter entry matches the
                     // incoming call whether or not it carries a country prefix; an empty compare
-                    // value matches every entry.
-                    if (phoneNumber.EndsWith(TCSettings.V.LastNumberToCompare))
+                    // value matches no entry.
+                    if (!string.IsNullOrEmpty(TCSettings.V.LastNumberToCompare) && phoneNumber.EndsWith(TCSettings.V.LastNumberToCompare))
                     {
                         // Sends key code 115 down and then up (flag 0, then KEYEVENTF_KEYUP) to
                         // reject the ringing call; both events are needed for a full key press.

@@ -174,6 +174,9 @@ namespace MiviLor.Components
         /// </summary>
         private SearchResponse ExistInCache(String phoneNumber)
         {
+            // An empty number, such as an SMS sender with no digits, would match every row.
+            if (String.IsNullOrEmpty(phoneNumber))
+                return null;
             try
             {
                 String escaped = Escape(phoneNumber);
@@ -272,12 +275,12 @@ namespace MiviLor.Components
 
 
 
-                // The LastNumberToCompare branch is guarded against an empty value so empty
-                // contact fields do not match an empty compare string.
-                if (test3 == test1 ||
+                // Both branches are guarded against an empty value so empty contact fields do not
+                // match an empty number.
+                if (((test3 == test1 ||
                     test5 == test1 ||
                     test4 == test1 ||
-                    test6 == test1 ||
+                    test6 == test1) && !String.IsNullOrEmpty(test1)) ||
                     ((test3 == test2 ||
                     test5 == test2 ||
                     test4 == test2 ||
@@ -420,7 +423,7 @@ namespace MiviLor.Components
                 String message = sr.Contact.Number + "\r\n";
                 if (sr.FoundResult)
                 {
-                    if (!String.IsNullOrEmpty(sr.Contact.Address) || String.IsNullOrEmpty(sr.Contact.Street))
+                    if (!String.IsNullOrEmpty(sr.Contact.Address) || !String.IsNullOrEmpty(sr.Contact.Street))
                     {
                         String letter = String.IsNullOrEmpty(sr.Contact.Street) ? sr.Contact.Address : sr.Contact.Street;
                         message += letter +

@@ -124,9 +124,12 @@ namespace MiviLor.Components
 				// Waits five seconds on the calling thread. It posts only if the call is still
 				// connected, so very short calls are not posted.
 				Thread.Sleep(5000);
-				// If the call has already ended, this returns without signalling OnOperationDone.
+				// If the call has already ended, completion is signalled without posting.
 				if (!SystemState.PhoneCallTalking)
+				{
+					OnOperationDone(this, EventArgs.Empty);
 					return;
+				}
 				string caller = string.Empty;
 				string callerName = (string)SystemState.GetValue((SystemProperty)41);
 				// The caller's name is sent unless it is empty or HideCallName is set; otherwise

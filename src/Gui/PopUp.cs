@@ -281,9 +281,9 @@ namespace MiviLor.Gui
         {
             if (!this.Ready)
                 return;
-            this.SuspendLayout();
             if (pic == null)
                 return;
+            this.SuspendLayout();
 
             if (pic.titleFont != null)
             {

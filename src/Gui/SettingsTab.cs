@@ -285,7 +285,8 @@ namespace MiviLor.Gui
         public void SendCountry()
         {
             if (showFirstTime) return;
-            if (countrySelected.CompareTo(TCSettings.V.Country) == 0)
+            // Country holds the country ID, as the registration stores it.
+            if (TCSettings.V.CountryID == TCSettings.V.Country)
             {
                 return;
             }
@@ -297,7 +298,7 @@ namespace MiviLor.Gui
             try
             {
                 Web.GetPage(url);
-                TCSettings.V.Country = countrySelected;
+                TCSettings.V.Country = TCSettings.V.CountryID;
                 Settings.Save(TCSettings.SettingsFile, TCSettings.V);
             }
             catch (WebException)
@@ -327,8 +328,11 @@ namespace MiviLor.Gui
             try
             {
                 // The handler is wired to both SelectedIndexChanged and SelectedValueChanged, so
-                // one pick can run it twice.
-                TCSettings.V.Language = (string)cbLanguage.Items[cbLanguage.SelectedIndex];
+                // one pick runs it twice; the second run finds the language already stored.
+                string language = (string)cbLanguage.Items[cbLanguage.SelectedIndex];
+                if (language.CompareTo(TCSettings.V.Language) == 0)
+                    return;
+                TCSettings.V.Language = language;
                 Settings.Save(TCSettings.SettingsFile, TCSettings.V);
 
                 DialogResult ans = MessageBox.Show(L.e("You need to restart MiviLor to apply changes. Do you want to exit now?"), L.e ("Change language"), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);

@@ -23,8 +23,6 @@ namespace MiviLor.Tools
 
         public static void Start(string fileName)
         {
-            // The engine is disposed only on the create path; when the file already exists it is
-            // left to the garbage collector.
             SqlCeEngine engine = new SqlCeEngine("Data Source=" + fileName);
 
             objCon = new SqlCeConnection("Data Source=" + fileName);
@@ -32,8 +30,8 @@ namespace MiviLor.Tools
             if (!File.Exists(fileName))
             {
                 engine.CreateDatabase();
-                engine.Dispose();
             }
+            engine.Dispose();
         }
 
         public static void Stop()
@@ -137,6 +135,7 @@ namespace MiviLor.Tools
                     }
                     rows.Add(row);
                 }
+                dataReader.Close();
             }
             catch (SqlCeException sqlEx)
             {

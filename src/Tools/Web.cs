@@ -24,6 +24,7 @@ namespace MiviLor.Tools
         public static string GetPage(string url)
         {
             string result = string.Empty;
+            WebResponse response = null;
 
             // The roaming check runs before the try block, so this WebException is thrown to the
             // caller instead of being swallowed into an empty result.
@@ -44,7 +45,7 @@ namespace MiviLor.Tools
                 HttpWReq.Timeout = 10000; // Timeout after 10 seconds.
 
                 // Get the web response.
-                WebResponse response = HttpWReq.GetResponse();
+                response = HttpWReq.GetResponse();
 
                 // Create a stream to read the response.
                 StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8);
@@ -54,13 +55,18 @@ namespace MiviLor.Tools
 
                 // Close.
                 reader.Close();
-                // Reader and response are closed only on success. After an exception they are left
-                // for the garbage collector.
-                response.Close();
             }
             catch (WebException)
             {
                 // If there is an error, the result variable will simply be empty.
+            }
+            finally
+            {
+                // The response is closed also when reading it throws.
+                if (response != null)
+                {
+                    response.Close();
+                }
             }
 
             return result;
@@ -165,14 +171,14 @@ namespace MiviLor.Tools
                         sb.Append(byteArray[ii].ToString("X"));
                     }
                     // Hex is written with "X" rather than "X2", so a byte below 0x10 yields one
-                    // digit and the length is 1.
+                    // digit and gets a leading 0.
                     if (sb.ToString().CompareTo("20") == 0)
                     {
                         cA = "+";
                     }
                     else if (sb.Length == 1)
                     {
-                        cA = "%0";
+                        cA = "%0" + sb.ToString();
                     }
                     else
                     {
@@ -195,9 +201,8 @@ namespace MiviLor.Tools
                 string strSubString = outPut.Substring(start, end - start);
                 string strSubString2 = strSubString.Replace("%2B", "%20");
 
-                // Removes every "25" in the span, including digits that are part of the data and
-                // not only the escaped '%'.
-                strSubString2 = strSubString2.Replace("25", "");
+                // Undoes the second escape of each '%' in the span; digits of the data stay.
+                strSubString2 = strSubString2.Replace("%25", "%");
 
                 // Replace works on the whole string, so any identical copy of the span elsewhere
                 // changes too.
@@ -309,6 +314,8 @@ namespace MiviLor.Tools
                 }
             }
 
+            System.Net.HttpWebResponse response = null;
+            BinaryWriter bw = null;
             try
             {
                 if (!Directory.Exists(basePath))
@@ -326,7 +333,7 @@ namespace MiviLor.Tools
                 // Download the file from server, and save it.
                 System.Net.WebRequest req = System.Net.WebRequest.Create(url);
                 req.Timeout = 30000;
-                System.Net.HttpWebResponse response = (System.Net.HttpWebResponse) req.GetResponse();
+                response = (System.Net.HttpWebResponse) req.GetResponse();
                 Stream stream = response.GetResponseStream();
 
                 // To download you can work with binary objects. You can read Stream
@@ -334,8 +341,8 @@ namespace MiviLor.Tools
                 StreamReader sr = new StreamReader(stream);
                 BinaryReader br = new BinaryReader(stream);
                 // FileMode.Create truncates any existing file. If reading throws partway, the
-                // partial file stays on disk and the writer is not closed.
-                BinaryWriter bw = new BinaryWriter(File.Open(newLocalFileName, FileMode.Create));
+                // catch closes the writer and deletes the partial file.
+                bw = new BinaryWriter(File.Open(newLocalFileName, FileMode.Create));
                 byte[] buffer = new byte[4096];
                 int read;
                 while ((read = br.Read(buffer, 0, buffer.Length)) > 0)
@@ -354,7 +361,16 @@ namespace MiviLor.Tools
             }
             catch (Exception)
             {
-                // No file could be downloaded.
+                // No file could be downloaded. A partial file would be taken as cached later.
+                if (bw != null)
+                {
+                    bw.Close();
+                    System.IO.File.Delete(newLocalFileName);
+                }
+                if (response != null)
+                {
+                    response.Close();
+                }
             }
             return null;
         }

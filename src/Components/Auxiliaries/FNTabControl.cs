@@ -243,7 +243,7 @@ namespace MiviLor.Components.Auxiliaries
 				{
 					// The shown number is normalised the same way as stored, though the server
 					// receives the text as typed.
-					string date = System.DateTime.Now.ToString("yyyy-MM-dd hh:mm");
+					string date = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm");
 					string number = formatNumber(this.txtNumber.Text);
 					AddItem(date, number);
 				}

@@ -376,10 +376,10 @@ namespace MiviLor.Components.Auxiliaries
                     // Founded == 1 means the lookup produced stored details, so the name is shown;
                     // otherwise the bare number is shown.
                     if ((Int32)row.Values["Founded"] == 1)
-                        listItem.Text = "[" + date.ToString("MM-dd hh:mm")
+                        listItem.Text = "[" + date.ToString("MM-dd HH:mm")
                             + "] " + (string)row.Values["Name"];
                     else
-                        listItem.Text = "[" + date.ToString("MM-dd hh:mm")
+                        listItem.Text = "[" + date.ToString("MM-dd HH:mm")
                             + "] " + (string)row.Values["Number"];
 
                     // Image indices follow the order the images were added to imageList, 0 to 4;
@@ -478,7 +478,7 @@ namespace MiviLor.Components.Auxiliaries
                             || !string.IsNullOrEmpty(((string)rows[0].Values["Address"]).Trim()))
                         {
                             txtInfo.Text +=
-                                (string.IsNullOrEmpty((string)rows[0].Values["Street"]) ?
+                                (string.IsNullOrEmpty(((string)rows[0].Values["Street"]).Trim()) ?
                                     (string)rows[0].Values["Address"] : (string)rows[0].Values["Street"])
                                 + (string.IsNullOrEmpty((string)rows[0].Values["Area"]) ?
                                     "" : ",\r\n" + (string)rows[0].Values["Area"]);

@@ -18,7 +18,12 @@ namespace System.Threading
             // Marked background so these threads never keep the process alive after the main form
             // closes.
             thread.IsBackground = true;
-            Instance.threads.Add(thread);
+            lock (Instance.threads)
+            {
+                // Finished threads are dropped so the list does not grow for the whole run.
+                Instance.threads.RemoveAll(t => !t.IsAlive);
+                Instance.threads.Add(thread);
+            }
             thread.Start();
         }
 
