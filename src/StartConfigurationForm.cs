@@ -391,7 +391,6 @@ namespace MiviLor
             {
                 Result = DialogResult.Cancel;
                 Close();
-                return;
             }
 
             countryList.UpdateList();

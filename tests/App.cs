@@ -62,6 +62,18 @@ namespace MiviLor.Tests
 			wizard.Invoke((MethodInvoker)(() => wizard.btnNext.PerformClick()));
 		}
 
+		/// <summary>
+		/// A service address on this machine where nothing listens, as when the network is down.
+		/// </summary>
+		public static string OfflineUrl()
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			return "http://127.0.0.1:" + port + "/?q=";
+		}
+
 		public static void WaitFor(Func<bool> condition, int seconds = 20)
 		{
 			DateTime end = DateTime.Now.AddSeconds(seconds);

@@ -1,3 +1,7 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using Microsoft.WindowsMobile;
 using Microsoft.WindowsMobile.PocketOutlook;
@@ -50,6 +54,25 @@ namespace MiviLor.Tests
 			SearchResponse second = Lookup(() => Device.Ring("+4687654321"));
 			Assert.Equal("Café Solrosen", second.Contact.Name);
 			Assert.Equal("", second.Version);
+
+			// An image download cut off by the network leaves nothing that a later call takes as cached.
+			TcpListener cut = new TcpListener(IPAddress.Loopback, 0);
+			cut.Start();
+			new Thread(() =>
+			{
+				for (int i = 0; i < 2; i++)
+					using (Socket socket = cut.AcceptSocket())
+					{
+						socket.Receive(new byte[4096]);
+						socket.Send(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 1000\r\n\r\n\x89PNG"));
+						Thread.Sleep(200);
+						socket.LingerState = new LingerOption(true, 0);
+					}
+			}) { IsBackground = true }.Start();
+			string url = "http://127.0.0.1:" + ((IPEndPoint)cut.LocalEndpoint).Port + "/cut.png";
+			Assert.Null(Web.GetUrlImage(url));
+			Assert.Null(Web.GetUrlImage(url));
+			cut.Stop();
 		}
 
 		[Fact]
@@ -68,6 +91,14 @@ namespace MiviLor.Tests
 			int rows = HistoryRows((int)SearchTypeProtocol.Outgoing);
 			Assert.Equal("Pizzería Roma", Lookup(() => Device.Dial("+34912345678")).Contact.Name);
 			Assert.Equal(rows + 1, HistoryRows((int)SearchTypeProtocol.Outgoing));
+			// A withheld call rung after the hang-up has been handled shows no number, and an SMS
+			// sender without digits is nobody from the address book.
+			app.Main.Invoke((MethodInvoker)(() => { }));
+			Device.Ring("");
+			Device.Answer();
+			App.WaitFor(() => TCSettings.V.LastNumberToShow == "");
+			Device.Hangup();
+			Assert.False(Lookup(() => Device.Sms("Bank", "Your code is 1234")).FromContacts);
 
 			Assert.Equal("Hans Becker", Lookup(() => Device.Sms("+4930123456", "See you at eight")).Contact.Name);
 			Assert.Equal("See you at eight", TCSettings.V.LastSmsMessage.Body);

@@ -136,6 +136,13 @@ namespace MiviLor.Tests
 			DAServiceLogNode bad = new DAServiceLogNode("12", "2026-12-13 10:05:00", "");
 			int stored = app.Server.CallLogs(id).Count;
 			TCSettings.V.DAServiceTriesToSendMultipleCallLog = 0;
+			TCSettings.V.DAServiceLog = new List<DAServiceLogNode> { good };
+			Web.RequestURL2 = App.OfflineUrl();
+			DirectoryAssistance.SendMultipleCallLog();
+			Web.RequestURL2 = app.Server.BaseUrl;
+			Assert.Equal(new[] { good }, TCSettings.V.DAServiceLog);
+
+			TCSettings.V.DAServiceTriesToSendMultipleCallLog = 0;
 			TCSettings.V.DAServiceLog = new List<DAServiceLogNode> { good, bad };
 			DirectoryAssistance.SendMultipleCallLog();
 			Assert.Equal(stored + 1, app.Server.CallLogs(id).Count);
