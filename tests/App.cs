@@ -52,6 +52,9 @@ namespace MiviLor.Tests
 			Next(wizard);
 			Next(wizard);
 			WaitFor(() => !string.IsNullOrEmpty(TCSettings.V.RegisterID));
+			// Back to the country step and on again without a pick: the registered device keeps its country.
+			wizard.Invoke((MethodInvoker)(() => wizard.btnPrevious.PerformClick()));
+			Next(wizard);
 			Next(wizard);
 			Next(wizard);
 			WaitFor(() => (Main = Application.OpenForms.OfType<FormContent>().FirstOrDefault()) != null && PopUp.Instance != null && PopUp.Instance.Ready);
