@@ -32,11 +32,7 @@ namespace MiviLor.Tests
 		{
 			foreach (string file in new[] { "mivilor.dat", "miviLor.sdf", "filternumbers.dat", "facebook.dat", "twitter.dat" })
 				File.Delete(Path.Combine(Dir, file));
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			Server = new LookupServer(Path.Combine(Dir, "data.xml"), port);
+			Server = new LookupServer(Path.Combine(Dir, "data.xml"), FreePort());
 			Server.Start();
 			Web.RequestURL2 = Server.BaseUrl;
 			Device.ResetContacts();
@@ -66,15 +62,15 @@ namespace MiviLor.Tests
 		}
 
 		/// <summary>
-		/// A service address on this machine where nothing listens, as when the network is down.
+		/// A port on this machine where nothing listens.
 		/// </summary>
-		public static string OfflineUrl()
+		public static int FreePort()
 		{
 			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 			probe.Start();
 			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 			probe.Stop();
-			return "http://127.0.0.1:" + port + "/?q=";
+			return port;
 		}
 
 		public static void WaitFor(Func<bool> condition, int seconds = 20)

@@ -137,7 +137,8 @@ namespace MiviLor.Tests
 			int stored = app.Server.CallLogs(id).Count;
 			TCSettings.V.DAServiceTriesToSendMultipleCallLog = 0;
 			TCSettings.V.DAServiceLog = new List<DAServiceLogNode> { good };
-			Web.RequestURL2 = App.OfflineUrl();
+			// The service is unreachable, as when the network is down.
+			Web.RequestURL2 = "http://127.0.0.1:" + App.FreePort() + "/?q=";
 			DirectoryAssistance.SendMultipleCallLog();
 			Web.RequestURL2 = app.Server.BaseUrl;
 			Assert.Equal(new[] { good }, TCSettings.V.DAServiceLog);
