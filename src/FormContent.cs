@@ -17,7 +17,7 @@ namespace MiviLor
     {
         #region VARIABLES
 
-        private const int SW_MINIMIZED = 6;
+        private const int SW_MINIMIZE = 6;
 
         [DllImport("coredll.dll")]
         private static extern int ShowWindow(IntPtr hWnd, int nCmdShow);
@@ -201,14 +201,14 @@ namespace MiviLor
 
         private void phoneCallCalling_Changed(object sender, Microsoft.WindowsMobile.Status.ChangeEventArgs args)
         {
-            String name = (String)Microsoft.WindowsMobile.Status.SystemState.GetValue(Microsoft.WindowsMobile.Status.SystemProperty.PhoneCallerNumber);
-            Tools.TCSettings.V.LastNumberToShow = name;
+            String number = (String)Microsoft.WindowsMobile.Status.SystemState.GetValue(Microsoft.WindowsMobile.Status.SystemProperty.PhoneCallerNumber);
+            Tools.TCSettings.V.LastNumberToShow = number;
 
             try
             {
                 // Keep only word characters and dots, so "+46 70-123" becomes "4670123".
                 // Regex.Replace throws on a null number, which falls back to "".
-                Tools.TCSettings.V.LastNumberToCompare = System.Text.RegularExpressions.Regex.Replace(name, @"[^\w\.]", "");
+                Tools.TCSettings.V.LastNumberToCompare = System.Text.RegularExpressions.Regex.Replace(number, @"[^\w\.]", "");
             }
             catch (Exception)
             {
@@ -225,7 +225,7 @@ namespace MiviLor
             else if (Microsoft.WindowsMobile.Status.SystemState.PhoneCallCalling)
             {
                
-                if (!String.IsNullOrEmpty(name))
+                if (!String.IsNullOrEmpty(number))
                 {
                     //If its Directory Assistance number we need to catch the correct number that user is calling
                     //When its started from another call (redirected)
@@ -236,7 +236,7 @@ namespace MiviLor
                     }
                     
                     PopUp.Instance.Clear();
-                    PopUp.Instance.Execute(PopUpType.Calling, name);
+                    PopUp.Instance.Execute(PopUpType.Calling, number);
                 }
             }
             
@@ -285,11 +285,11 @@ namespace MiviLor
 
         private void phoneIncomingCall_Changed(object sender, Microsoft.WindowsMobile.Status.ChangeEventArgs args)
         {
-            String name = (String)Microsoft.WindowsMobile.Status.SystemState.GetValue(Microsoft.WindowsMobile.Status.SystemProperty.PhoneIncomingCallerNumber);
-            Tools.TCSettings.V.LastNumberToShow = name;
+            String number = (String)Microsoft.WindowsMobile.Status.SystemState.GetValue(Microsoft.WindowsMobile.Status.SystemProperty.PhoneIncomingCallerNumber);
+            Tools.TCSettings.V.LastNumberToShow = number;
             try
             {
-                Tools.TCSettings.V.LastNumberToCompare = System.Text.RegularExpressions.Regex.Replace(name, @"[^\w\.]", "");
+                Tools.TCSettings.V.LastNumberToCompare = System.Text.RegularExpressions.Regex.Replace(number, @"[^\w\.]", "");
             }
             catch (Exception)
             {
@@ -306,10 +306,10 @@ namespace MiviLor
             else if (Microsoft.WindowsMobile.Status.SystemState.PhoneIncomingCall)
             {
                 // An empty caller number, such as a withheld one, shows no popup.
-                if (!String.IsNullOrEmpty(name))
+                if (!String.IsNullOrEmpty(number))
                 {
                     PopUp.Instance.Clear();
-                    PopUp.Instance.Execute(PopUpType.IncomingCall, name);
+                    PopUp.Instance.Execute(PopUpType.IncomingCall, number);
                 }
             }
 
@@ -342,7 +342,7 @@ namespace MiviLor
 
         private void WaitingForMinimizedInvoke(object sender, EventArgs e)
         {
-            ShowWindow(this.Handle, SW_MINIMIZED);
+            ShowWindow(this.Handle, SW_MINIMIZE);
         }
 
         #endregion PRIVATE METHODS
@@ -370,7 +370,7 @@ namespace MiviLor
 
         private void btnMinimize_Click(object sender, EventArgs e)
         {
-            ShowWindow(this.Handle, SW_MINIMIZED);
+            ShowWindow(this.Handle, SW_MINIMIZE);
         }
 
         private void FormContent_Closing(object sender, System.ComponentModel.CancelEventArgs e)
@@ -378,7 +378,7 @@ namespace MiviLor
             // Cancel the close unless Exit set realClose, so the close box only minimises and the
             // monitors keep running. The window is minimised in both cases.
             e.Cancel = !this.realClose;
-            ShowWindow(this.Handle, SW_MINIMIZED);
+            ShowWindow(this.Handle, SW_MINIMIZE);
         }
         #endregion FORM - EVENTS
 

@@ -28,8 +28,8 @@ namespace MiviLor
             SQLHelper.Start(TCSettings.V.DatabasePath);
             try
             {
-                TCComponentLoader CL = new TCComponentLoader();
-                CL.Load(TCSettings.V.ExecutablePath);
+                TCComponentLoader componentLoader = new TCComponentLoader();
+                componentLoader.Load(TCSettings.V.ExecutablePath);
                 // One argument switches FormContent into its other start mode; zero or two or more
                 // arguments do not.
                 Application.Run(new FormContent(args.Length == 1));

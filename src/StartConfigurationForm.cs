@@ -331,8 +331,7 @@ namespace MiviLor
             InitControls();
 
             // load countries here and show after result
-            Thread _loadCountries = new Thread(new ThreadStart(LoadCountries));
-            ThreadManager.StartThread(_loadCountries);
+            ThreadManager.StartThread(new Thread(new ThreadStart(LoadCountries)));
             
         }
 
@@ -478,7 +477,7 @@ namespace MiviLor
                 string country;
                 if (String.IsNullOrEmpty(TCSettings.V.CountryID))
                 {
-                    country = countrySuggestion.ID; ;
+                    country = countrySuggestion.ID;
                 }
                 else
                 {
@@ -625,7 +624,7 @@ namespace MiviLor
         #region Forms Control Events
 
         /// <summary>
-        /// CurrentTab starts at 1 and never goes past TabsCount. The switch then shows the panel
+        /// CurrentTab starts at Readme and never goes past TabsCount. The switch then shows the panel
         /// for the new step.
         /// </summary>
         private void btnNext_Click(object sender, EventArgs e)
@@ -663,13 +662,11 @@ namespace MiviLor
                     // Dital Alliance Service hasnt been activated.
                     if (string.IsNullOrEmpty(TCSettings.V.RegisterID))
                     {
-                        Thread refreshThread = new Thread(new ThreadStart(SaveChanges));
-                        ThreadManager.StartThread(refreshThread);
+                        ThreadManager.StartThread(new Thread(new ThreadStart(SaveChanges)));
                     }
                     else
                     {
-                        Thread refreshThread = new Thread(new ThreadStart(SendCountry));
-                        ThreadManager.StartThread(refreshThread);
+                        ThreadManager.StartThread(new Thread(new ThreadStart(SendCountry)));
                         btnFacebook.Visible = true;
                     }
 
@@ -705,18 +702,18 @@ namespace MiviLor
         }
 
         /// <summary>
-        /// The starting value 1 is the read-me step. Going below 0 closes the form.
+        /// It starts at the read-me step. Going below Cancel closes the form.
         /// </summary>
-        int CurrentTab = 1;
+        int CurrentTab = (int)Tabs.Readme;
         String countrySelected = string.Empty;
-        const int TabsCount = 5;
+        const int TabsCount = (int)Tabs.Finish;
 
         /// <summary>
-        /// Steps back one tab. At tab 0 the form closes.
+        /// Steps back one tab. At Cancel the form closes.
         /// </summary>
         private void btnPrevious_Click(object sender, EventArgs e)
         {
-            if (CurrentTab > 0)
+            if (CurrentTab > (int)Tabs.Cancel)
                 CurrentTab--;
             else
             {
@@ -776,12 +773,12 @@ namespace MiviLor
         /// </summary>
         private void listViewCountry_SelectedIndexChanged(object sender, EventArgs e)
         {
-            int currIndex = 0;
+            int flagIndex = 0;
                       Tools.Country CountryResult = 
-                          (Tools.Country)TCSettings.V._Countries[countryList.lvClickedIndex];
-                      currIndex = CountryResult.FlagID;
+                          TCSettings.V._Countries[countryList.lvClickedIndex];
+                      flagIndex = CountryResult.FlagID;
 
-                      pictBoxCountry.Image = countryList.flagList.Images[currIndex]; // Flag Picture
+                      pictBoxCountry.Image = countryList.flagList.Images[flagIndex]; // Flag Picture
 
                       countrySelected = TCSettings.V._Countries[countryList.lvClickedIndex].Name;
                       lbCountry.Text = countrySelected;

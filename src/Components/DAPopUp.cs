@@ -44,9 +44,9 @@ namespace MiviLor.Components
         {
             if (this.checkRememeber.Checked)
             {
-                // The remembered choice is 1 for Yes and 2 for No. Nothing is stored when the box
-                // is cleared.
-                Tools.TCSettings.V.DAServiceRedirect = 1;
+                // The remembered choice is Redirect for Yes and NotRedirect for No. Nothing is
+                // stored when the box is cleared.
+                Tools.TCSettings.V.DAServiceRedirect = Tools.DAServiceRedirect.Redirect;
             }
             this.DialogResult = DialogResult.Yes;
             Close();
@@ -56,7 +56,7 @@ namespace MiviLor.Components
         {
             if (this.checkRememeber.Checked)
             {
-                Tools.TCSettings.V.DAServiceRedirect = 2;
+                Tools.TCSettings.V.DAServiceRedirect = Tools.DAServiceRedirect.NotRedirect;
             }
             this.DialogResult = DialogResult.No;
             Close();

@@ -89,16 +89,16 @@ namespace MiviLor.Components
                 DirectoryAssistance.CallingNumber = TCSettings.V.LastNumberToCompare;
                 DirectoryAssistance.CallingNumberShow = TCSettings.V.LastNumberToShow;
 
-                // A value of 1 ends the call and redirects without asking. A value of 0 ends it,
-                // plays a sound and asks. Any other value lets the call through.
-                if (TCSettings.V.DAServiceRedirect == 1)
+                // Redirect ends the call and redirects without asking. Unclear ends it, plays a
+                // sound and asks. NotRedirect lets the call through.
+                if (TCSettings.V.DAServiceRedirect == DAServiceRedirect.Redirect)
                 {
                     Phone.StopCurrentCall();
                     // The pause lets the ended call finish before the new one is dialled.
                     Thread.Sleep(1000);
                     RedirectCall();
                 }
-                else if (TCSettings.V.DAServiceRedirect == 0)
+                else if (TCSettings.V.DAServiceRedirect == DAServiceRedirect.Unclear)
                 {
                     Phone.StopCurrentCall();
                     StartSecondTime = true;

@@ -105,13 +105,13 @@ namespace MiviLor.Globalization
         /// Returns the key itself when no translation exists. Backslashes are doubled for the
         /// lookup and collapsed again in the result.
         /// </summary>
-        public static string e(string index)
+        public static string e(string key)
         {
-            if (Words.ContainsKey(index.Replace("\\", "\\\\")))
+            if (Words.ContainsKey(key.Replace("\\", "\\\\")))
             {
-                return Words[index.Replace("\\", "\\\\")].Replace("\\\\", "\\");
+                return Words[key.Replace("\\", "\\\\")].Replace("\\\\", "\\");
             }
-            return index;
+            return key;
         }
     }
 }

@@ -23,7 +23,7 @@ namespace MiviLor.Gui
     {
         [DllImport("coredll.dll", EntryPoint = "ShowWindow")]
         private static extern int ShowWindow(IntPtr hWnd, int nCmdShow);
-        private const int SW_MINIMIZED = 6;
+        private const int SW_MINIMIZE = 6;
 
         public const int HWND_TOPMOST = -1;
         private const uint SWP_NOSIZE = 0x0001;
@@ -100,7 +100,7 @@ namespace MiviLor.Gui
 
         private static void WaitingForMinimizedInvoke(object sender, EventArgs e)
         {
-            ShowWindow(PopUp.Instance.Handle, SW_MINIMIZED);
+            ShowWindow(PopUp.Instance.Handle, SW_MINIMIZE);
         }
 
         /// <summary>
@@ -264,7 +264,6 @@ namespace MiviLor.Gui
                             continue;
                         System.Threading.ThreadManager.StartThread(new System.Threading.Thread(c.OnNumberOperation));
                         break;
-                    // Close uses if instead of continue, which has the same effect.
                     case PopUpType.Close:
                         if (c.UsePhoneCallClose)
                             System.Threading.ThreadManager.StartThread(new System.Threading.Thread(c.OnPhoneCallClose));

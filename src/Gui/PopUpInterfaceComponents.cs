@@ -55,7 +55,6 @@ namespace MiviLor.Gui
             this.Face = face;
             this.FaceLogo = faceLogo;
             this.OperatorLogo = operatorLogo;
-            // Assigning null would give the same result; the null check does not change behaviour.
             if (titleFont != null)
                 this.titleFont = titleFont;
         }

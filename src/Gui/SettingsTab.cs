@@ -41,7 +41,7 @@ namespace MiviLor.Gui
         private System.Windows.Forms.Timer updateTimer = new System.Windows.Forms.Timer();
 
         internal FormContent parentForm;
-        private string operatorSelected;
+        private string storedCountryName;
 
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.CheckBox cbEnableSms;
@@ -170,23 +170,23 @@ namespace MiviLor.Gui
 
         private void CreateStartup()
         {
-            string LnkPath2 = @"\Windows\Autostart\MiviLor.lnk";
-            string LnkPath = @"\Windows\StartUp\MiviLor.lnk";
-            string LnkPath3 = TCSettings.V.ExecutablePath + "\\" +"Service.lnk";
+            string autostartLinkPath = @"\Windows\Autostart\MiviLor.lnk";
+            string startupLinkPath = @"\Windows\StartUp\MiviLor.lnk";
+            string serviceLinkPath = TCSettings.V.ExecutablePath + "\\" +"Service.lnk";
             
             
             if (TCSettings.V.EnableStartUp)
             {
-                CreateLink(TCSettings.V.ExecutablePath + @"\MiviLor.exe", LnkPath2, "startup");
-                CreateLink(TCSettings.V.ExecutablePath + @"\MiviLor.exe", LnkPath, "startup");
-                CreateLink(TCSettings.V.ExecutablePath + @"\MiviLor.exe", LnkPath3, "startup");
+                CreateLink(TCSettings.V.ExecutablePath + @"\MiviLor.exe", autostartLinkPath, "startup");
+                CreateLink(TCSettings.V.ExecutablePath + @"\MiviLor.exe", startupLinkPath, "startup");
+                CreateLink(TCSettings.V.ExecutablePath + @"\MiviLor.exe", serviceLinkPath, "startup");
             }
             else
             {
                 try
                 {
-                    if (System.IO.File.Exists(LnkPath2)) System.IO.File.Delete(LnkPath2);
-                    if (System.IO.File.Exists(LnkPath)) System.IO.File.Delete(LnkPath);
+                    if (System.IO.File.Exists(autostartLinkPath)) System.IO.File.Delete(autostartLinkPath);
+                    if (System.IO.File.Exists(startupLinkPath)) System.IO.File.Delete(startupLinkPath);
                 }
                 catch (Exception)
                 {
@@ -310,7 +310,7 @@ namespace MiviLor.Gui
                     string name = TCSettings.V._Countries[i].Name;
                     if (TCSettings.V.Country.CompareTo(uid) == 0) //it is the selected country
                     {
-                        operatorSelected = name;
+                        storedCountryName = name;
                         break;
                     }
                 }
@@ -391,10 +391,8 @@ namespace MiviLor.Gui
         /// </summary>
         private void listViewCountry_SelectedIndexChanged(object sender, EventArgs e)
         {
-                       int flagID;
             Country country = TCSettings.V._Countries[countryList.lvClickedIndex];
-            flagID = country.FlagID;
-            pictBoxCountry.Image = countryList.flagList.Images[flagID];
+            pictBoxCountry.Image = countryList.flagList.Images[country.FlagID];
 
 
             countrySelected = TCSettings.V._Countries[countryList.lvClickedIndex].Name;
@@ -408,7 +406,7 @@ namespace MiviLor.Gui
         {
             if (showFirstTime) return;
             // Clears the redirect on every toggle, on or off, before the new state is stored.
-            TCSettings.V.DAServiceRedirect = 0;
+            TCSettings.V.DAServiceRedirect = DAServiceRedirect.Unclear;
             TCSettings.V.EnableDAService = cbEnableDA.Checked;
             if (TCSettings.V.EnableDAService)
             {

@@ -352,7 +352,7 @@ namespace MiviLor.Tools
 
 			// Each fresh download of directory-assistance data resets the redirect count to 0
 			// before the settings are saved.
-			V.DAServiceRedirect = 0;//everytime Get da service data, the redirection will resume to 0
+			V.DAServiceRedirect = DAServiceRedirect.Unclear;//everytime Get da service data, the redirection will resume to 0
 			xmlResponse.InitializeDAService();
 			Settings.Save(SettingsFile, V);
 		}
