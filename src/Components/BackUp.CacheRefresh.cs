@@ -74,8 +74,8 @@ namespace MiviLor.Components
             // The match is a substring match on both number and name, and only an exact count of
             // one confirmed row counts as cached; two or more matching rows give false and trigger
             // a lookup.
-            SQLHelperRow[] sr = SQLHelper.Select(String.Concat("SELECT [Name] FROM [Contacts] WHERE ([Number] LIKE '%", escaped, "%' OR [Name] LIKE '%", escaped, "%') AND [Founded] = 1;"));
-            if (sr.Length == 1)
+            SQLHelperRow[] rows = SQLHelper.Select(String.Concat("SELECT [Name] FROM [Contacts] WHERE ([Number] LIKE '%", escaped, "%' OR [Name] LIKE '%", escaped, "%') AND [Founded] = 1;"));
+            if (rows.Length == 1)
             {
                 return true;
             }

@@ -110,15 +110,15 @@ namespace MiviLor.Components
 			XMLHelper XmlHelper = new XMLHelper(contact.Body);
 			string tcbid = XmlHelper.Extract("tcbid");
 			string rev = XmlHelper.Extract("revision");
-			string tmprev = String.Empty;
+			string storedRevision = String.Empty;
 			
 			// Verifica se ja esta na lista para adicao
-			TCSettings.V.ContactBackUp.TryGetValue(tcbid, out tmprev);
+			TCSettings.V.ContactBackUp.TryGetValue(tcbid, out storedRevision);
 			
 			// Caso contato esta na lista e nao foi alterado no WM...
 			if ((!String.IsNullOrEmpty(tcbid)) && 
 				(!String.IsNullOrEmpty(rev)) && 
-				(tmprev == rev))
+				(storedRevision == rev))
 			{					
 				// Skip only when the contact has an id, a revision, and the stored revision equals
 				// it; an edit on the phone rewrites the revision and forces a resend.
@@ -130,11 +130,11 @@ namespace MiviLor.Components
 				rev = DateTime.Now.ToString("yyyy0MMddHH");
 			}
 
-			string firstname = contact.FirstName +
+			string fullName = contact.FirstName +
 				(String.IsNullOrEmpty(contact.MiddleName) ? "" : " " + contact.MiddleName) +
 				(String.IsNullOrEmpty(contact.LastName) ? "" : " " + contact.LastName);
 
-			firstname = Web.ConvertToURLFriendlyName(firstname);
+			fullName = Web.ConvertToURLFriendlyName(fullName);
 
 			String tel_cell = contact.MobileTelephoneNumber;
 			String tel_work = contact.BusinessTelephoneNumber;
@@ -150,7 +150,7 @@ namespace MiviLor.Components
 				Web.EncryptURLArgs(
 				"registerid=" + TCSettings.V.RegisterID +
 				"&app=backup&action=store_single_vcard&method=get" +
-				"&ssv_fn=" + firstname +
+				"&ssv_fn=" + fullName +
 				"&ssv_tel_cell=" + tel_cell +
 				"&ssv_tel_work=" + tel_work +
 				"&ssv_tel_home=" + tel_home +
@@ -165,10 +165,10 @@ namespace MiviLor.Components
 				if (!String.IsNullOrEmpty(response_string))
 				{
 					XmlHelper = new XMLHelper(response_string);
-					string response = XmlHelper.Extract("VCARD_STORED");
+					string vcardStored = XmlHelper.Extract("VCARD_STORED");
 
 					// Cadastro OK
-					if (response == "TRUE")
+					if (vcardStored == "TRUE")
 					{
 						// remove registro antigo
 						try
@@ -207,7 +207,7 @@ namespace MiviLor.Components
 						// sucesso! adiciona no dicionario
 						TCSettings.V.ContactBackUp.Add(tcbid, rev);
 					}
-					else if (response == "FALSE")
+					else if (vcardStored == "FALSE")
 					{
 						// On FALSE the body is marked FAILED but the dictionary is left untouched,
 						// so the next pass sends the contact again.

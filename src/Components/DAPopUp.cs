@@ -30,8 +30,7 @@ namespace MiviLor.Components
             }
             else
             {
-                DialogResult result=base.ShowDialog();
-                return result;
+                return base.ShowDialog();
             }
         }
 

@@ -56,13 +56,13 @@ namespace MiviLor.Components
         {
             this.DA_PopUP.Top = Screen.PrimaryScreen.WorkingArea.Y;
 
-            string strName = TCSettings.V.DAServiceMessage;
-            if (!string.IsNullOrEmpty(strName))
-                strName = strName.Replace("%NR%", TCSettings.V.LastNumberToShow).Replace(".", ".\n");
+            string message = TCSettings.V.DAServiceMessage;
+            if (!string.IsNullOrEmpty(message))
+                message = message.Replace("%NR%", TCSettings.V.LastNumberToShow).Replace(".", ".\n");
 
             try
             {
-                this.DA_PopUP.lblDescription.Text = strName;
+                this.DA_PopUP.lblDescription.Text = message;
                 // A logotype shorter than four characters throws here. The catch leaves the
                 // description set but no logo.
                 if (TCSettings.V.DAServiceLogotype.Substring(0, 4) == "http")
@@ -198,12 +198,9 @@ namespace MiviLor.Components
             string redirectedFromNumber = DirectoryAssistance.RedirectedFromNumber;
             DirectoryAssistance.RedirectedFromNumber = string.Empty;
             DirectoryAssistance.CallingNumber = string.Empty;
-            DateTime now = DateTime.Now;
-            TimeSpan timeSpan = now.Subtract(DirectoryAssistance.StartTime);
-            double totalSeconds = timeSpan.TotalSeconds;
             // This is the duration in seconds as a double, e.g. "95.5". The decimal separator
             // follows the current culture.
-            string duration = totalSeconds.ToString();
+            string duration = DateTime.Now.Subtract(DirectoryAssistance.StartTime).TotalSeconds.ToString();
             string timestamp = DirectoryAssistance.StartTime.ToString("yyyy-MM-dd HH:mm:ss");
             string url = Web.RequestURL2 + Web.EncryptURLArgs("registerid=" + TCSettings.V.RegisterID + "&app=dacaller&action=store_single_call_log&da_id=0" + "&call_duration=" + duration + "&call_timestamp=" + timestamp + "&redirected_from=" + redirectedFromNumber);
             try
@@ -216,8 +213,7 @@ namespace MiviLor.Components
                 // stored entries.
                 if (savedCallLog == "FALSE")
                 {
-                    DAServiceLogNode node = new DAServiceLogNode(duration, timestamp, redirectedFromNumber);
-                    AddLogNode(node);
+                    AddLogNode(new DAServiceLogNode(duration, timestamp, redirectedFromNumber));
                     Settings.Save(TCSettings.SettingsFile, TCSettings.V);
                 }
                 else if (savedCallLog == "TRUE" && TCSettings.V.DAServiceLogIndex > 0)

@@ -104,7 +104,7 @@ namespace MiviLor.Components
                         // The loading popup is shown and completion is signalled before the web
                         // request. Other components therefore do not wait on the network.
                         PopUp.Instance.Show(true);
-                        PopUp.Instance.UpdateInterface(this, new PopUpInterfaceComponents(false, (string)null, (string)null, L.e("Loading Facebook status..."), (Image)null, (Image)null, logoImage, new FontProperties(10, Color.FromArgb(59, 89, 151), Color.White), new FontProperties(9, Color.White, Color.Black), new FontProperties(9, Color.White, Color.FromArgb(66, 66, 66))));
+                        PopUp.Instance.UpdateInterface(this, new PopUpInterfaceComponents(false, null, null, L.e("Loading Facebook status..."), null, null, logoImage, new FontProperties(10, Color.FromArgb(59, 89, 151), Color.White), new FontProperties(9, Color.White, Color.Black), new FontProperties(9, Color.White, Color.FromArgb(66, 66, 66))));
                         this.OnOperationDone(this, EventArgs.Empty);
                         operationDone = true;
                         try
@@ -159,7 +159,7 @@ namespace MiviLor.Components
                             statusText = L.e("Connection error. MiviLor could not get the Facebook status.");
                         }
                     }
-                    popUpComponents = new PopUpInterfaceComponents(false, statusName, statusText, statusTime, statusImage, (Image)null, logoImage, new FontProperties(10, Color.FromArgb(59, 89, 151), Color.White), new FontProperties(9, Color.White, Color.Black), new FontProperties(6, Color.White, Color.FromArgb(66, 66, 66)));
+                    popUpComponents = new PopUpInterfaceComponents(false, statusName, statusText, statusTime, statusImage, null, logoImage, new FontProperties(10, Color.FromArgb(59, 89, 151), Color.White), new FontProperties(9, Color.White, Color.Black), new FontProperties(6, Color.White, Color.FromArgb(66, 66, 66)));
                 }
                 catch (Exception)
                 {

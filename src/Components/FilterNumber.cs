@@ -188,10 +188,10 @@ namespace MiviLor.Components
                     // value matches no entry.
                     if (!string.IsNullOrEmpty(TCSettings.V.LastNumberToCompare) && phoneNumber.EndsWith(TCSettings.V.LastNumberToCompare))
                     {
-                        // Sends key code 115 down and then up (flag 0, then KEYEVENTF_KEYUP) to
-                        // reject the ringing call; both events are needed for a full key press.
-                        keybd_event(115, 0, 0, 0);
-                        keybd_event(115, 0, 2, 0);
+                        // Sends key code 115 down and then up to reject the ringing call; both
+                        // events are needed for a full key press.
+                        keybd_event(115, 0, KEYEVENTF_KEYDOWN, 0);
+                        keybd_event(115, 0, KEYEVENTF_KEYUP, 0);
                         // On a blocked call the pop-up is updated and the operation finished at
                         // once, skipping the 3-second wait below.
                         PopUp.Instance.UpdateInterface(this, new PopUpInterfaceComponents(true, null, null, null, null, null, null));

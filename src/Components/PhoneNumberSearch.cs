@@ -180,7 +180,7 @@ namespace MiviLor.Components
             try
             {
                 String escaped = Escape(phoneNumber);
-                SQLHelperRow[] sr = SQLHelper.Select(String.Concat(
+                SQLHelperRow[] rows = SQLHelper.Select(String.Concat(
                     "SELECT ",
                     "[Name], ",
                     "[Number], ",
@@ -193,9 +193,9 @@ namespace MiviLor.Components
                     "FROM [Contacts] WHERE ([Number] LIKE '%", escaped, "%' OR [Name] LIKE '%", escaped, "%') AND [Founded] = 1;"));
                 // The substring match means a short input such as three digits can match many
                 // rows, which yields null and falls through to the online lookup.
-                if (sr.Length == 1)
+                if (rows.Length == 1)
                 {
-                    SQLHelperRow row = sr[0];
+                    SQLHelperRow row = rows[0];
                     SearchResponse retval = new SearchResponse();
                     retval.Contact = new TCContact();
                     if (row.Values.ContainsKey("Address"))
@@ -235,41 +235,41 @@ namespace MiviLor.Components
             for (int i = 0; i < session.Contacts.Items.Count; i++)
             {
                 Contact c = session.Contacts.Items[i];
-                String test = TCSettings.V.LastNumberToShow;
-                String test1 = test;
+                String number = TCSettings.V.LastNumberToShow;
+                String shownSuffix = number;
                 // Numbers of six characters or fewer are compared whole.
-                if (test.Length > 6)
+                if (number.Length > 6)
                 {
-                    test1 = test.Substring(test.Length - 6, 6);
+                    shownSuffix = number.Substring(number.Length - 6, 6);
                 }
-                test = TCSettings.V.LastNumberToCompare;
-                String test2 = test;
-                if (test.Length > 6)
+                number = TCSettings.V.LastNumberToCompare;
+                String compareSuffix = number;
+                if (number.Length > 6)
                 {
-                    test2 = test.Substring(test.Length - 6, 6);
+                    compareSuffix = number.Substring(number.Length - 6, 6);
                 }
 
 
 
-                String test3 = c.MobileTelephoneNumber;
-                if (test3.Length > 6)
+                String mobileSuffix = c.MobileTelephoneNumber;
+                if (mobileSuffix.Length > 6)
                 {
-                    test3 = test3.Substring(test3.Length - 6, 6);
+                    mobileSuffix = mobileSuffix.Substring(mobileSuffix.Length - 6, 6);
                 }
-                String test4 = c.HomeTelephoneNumber;
-                if (test4.Length > 6)
+                String homeSuffix = c.HomeTelephoneNumber;
+                if (homeSuffix.Length > 6)
                 {
-                    test4 = test4.Substring(test4.Length - 6, 6);
+                    homeSuffix = homeSuffix.Substring(homeSuffix.Length - 6, 6);
                 }
-                String test5 = c.BusinessTelephoneNumber;
-                if (test5.Length > 6)
+                String businessSuffix = c.BusinessTelephoneNumber;
+                if (businessSuffix.Length > 6)
                 {
-                    test5 = test5.Substring(test5.Length - 6, 6);
+                    businessSuffix = businessSuffix.Substring(businessSuffix.Length - 6, 6);
                 }
-                String test6 = c.CompanyTelephoneNumber;
-                if (test6.Length > 6)
+                String companySuffix = c.CompanyTelephoneNumber;
+                if (companySuffix.Length > 6)
                 {
-                    test6 = test6.Substring(test6.Length - 6, 6);
+                    companySuffix = companySuffix.Substring(companySuffix.Length - 6, 6);
                 }
 
 
@@ -277,23 +277,23 @@ namespace MiviLor.Components
 
                 // Both branches are guarded against an empty value so empty contact fields do not
                 // match an empty number.
-                if (((test3 == test1 ||
-                    test5 == test1 ||
-                    test4 == test1 ||
-                    test6 == test1) && !String.IsNullOrEmpty(test1)) ||
-                    ((test3 == test2 ||
-                    test5 == test2 ||
-                    test4 == test2 ||
-                    test6 == test2) && !String.IsNullOrEmpty(test2)))
+                if (((mobileSuffix == shownSuffix ||
+                    businessSuffix == shownSuffix ||
+                    homeSuffix == shownSuffix ||
+                    companySuffix == shownSuffix) && !String.IsNullOrEmpty(shownSuffix)) ||
+                    ((mobileSuffix == compareSuffix ||
+                    businessSuffix == compareSuffix ||
+                    homeSuffix == compareSuffix ||
+                    companySuffix == compareSuffix) && !String.IsNullOrEmpty(compareSuffix)))
                 {
                     SearchResponse retval = new SearchResponse();
                     retval.Contact = new TCContact();
                     retval.Contact.Name = c.FirstName +
                         (String.IsNullOrEmpty(c.MiddleName) ? "" : (" " + c.MiddleName)) +
                         (String.IsNullOrEmpty(c.LastName) ? "" : (" " + c.LastName));
-                    // The value copied here is LastNumberToCompare, because test was reassigned
+                    // The value copied here is LastNumberToCompare, because number was reassigned
                     // above.
-                    retval.Contact.Number = test;
+                    retval.Contact.Number = number;
                     retval.Contact.Street = c.HomeAddressStreet;
                     retval.Contact.Address = c.HomeAddressStreet;
                     retval.Contact.Area = c.HomeAddressCity;
@@ -322,7 +322,7 @@ namespace MiviLor.Components
                 Int32 trial = TCSettings.V.Trial;
                 Int32 sw = TCSettings.V.CurWidth;
                 Int32 sh = TCSettings.V.CurHeight;
-                String url2 = Web.RequestURL2 + Web.EncryptURLArgs(
+                String url = Web.RequestURL2 + Web.EncryptURLArgs(
                     "registerid=" + regID +
                     "&app=search" +
                     "&action=search" +
@@ -334,11 +334,11 @@ namespace MiviLor.Components
                     "&trial=" + trial);
                 try
                 {
-                    String page = Web.GetPage(url2);
+                    String page = Web.GetPage(url);
                     sr = new SearchResponse();
                     sr.LoadFromWebRequest2(page);
-                    XMLHelper file = new XMLHelper(page);
-                    TCSettings.newRevisionID = file.Extract("REVISION_ID");
+                    XMLHelper xmlHelper = new XMLHelper(page);
+                    TCSettings.newRevisionID = xmlHelper.Extract("REVISION_ID");
                     ThreadManager.StartThread(new Thread(TCSettings.CheckForUpdate));
                     // Piggybacks the weekly address-book refresh on a successful online lookup;
                     // with no lookups the refresh never runs.
@@ -346,8 +346,7 @@ namespace MiviLor.Components
 
                     if (TCSettings.V.EnableCallerID && days >= 7)
                     {
-                        BackUp b = new BackUp();
-                        ThreadManager.StartThread(new Thread(b.UpdateCache));
+                        ThreadManager.StartThread(new Thread(new BackUp().UpdateCache));
                     }
 
                 }
@@ -414,8 +413,8 @@ namespace MiviLor.Components
                 SaveInCache(sr);
                 try
                 {
-                    HTabControl a = ((HTabControl)TCComponentLoader.Get(typeof(History).FullName).TabControl);
-                    a.RefreshList();
+                    HTabControl historyTab = ((HTabControl)TCComponentLoader.Get(typeof(History).FullName).TabControl);
+                    historyTab.RefreshList();
                 }
                 catch (Exception eh)
                 {
@@ -425,8 +424,8 @@ namespace MiviLor.Components
                 {
                     if (!String.IsNullOrEmpty(sr.Contact.Address) || !String.IsNullOrEmpty(sr.Contact.Street))
                     {
-                        String letter = String.IsNullOrEmpty(sr.Contact.Street) ? sr.Contact.Address : sr.Contact.Street;
-                        message += letter +
+                        String streetOrAddress = String.IsNullOrEmpty(sr.Contact.Street) ? sr.Contact.Address : sr.Contact.Street;
+                        message += streetOrAddress +
                             (String.IsNullOrEmpty(sr.Contact.Area) ? "" : (",\r\n" + sr.Contact.Area));
                         message += String.IsNullOrEmpty(sr.Contact.ZipCode) ? "" : (", " + sr.Contact.ZipCode);
                         message += String.IsNullOrEmpty(sr.Contact.Country) ? "" : (", " + sr.Contact.Country);
@@ -566,8 +565,8 @@ namespace MiviLor.Components
                 String message = TCSettings.V.LastNumberToShow + ":\r\n" + TCSettings.V.LastSmsMessage.Body;
                 TCSettings.V.LastNumberSearch = sr;
                 SaveInCache(sr);
-                HTabControl a = ((HTabControl)TCComponentLoader.Get(typeof(History).FullName).TabControl);
-                a.RefreshList();
+                HTabControl historyTab = ((HTabControl)TCComponentLoader.Get(typeof(History).FullName).TabControl);
+                historyTab.RefreshList();
                 PopUp.Instance.UpdateInterface(this, new PopUpInterfaceComponents(false, sr.Contact.Name, message, null, null, null, null));
             }
 

@@ -131,7 +131,7 @@ namespace MiviLor.Components
 					return;
 				}
 				string caller = string.Empty;
-				string callerName = (string)SystemState.GetValue((SystemProperty)41);
+				string callerName = (string)SystemState.GetValue(SystemProperty.PhoneCallerName);
 				// The caller's name is sent unless it is empty or HideCallName is set; otherwise
 				// the shown number is sent.
 				if ((!string.IsNullOrEmpty(callerName)) && (!V.HideCallName))

@@ -20,9 +20,9 @@ namespace MiviLor.Controls
 
         private event EventHandler onListSelectedIndexChanged;
 
-        public void SetParentHandler(EventHandler onOperationDone)
+        public void SetParentHandler(EventHandler onSelectionChanged)
         {
-            this.onListSelectedIndexChanged = onOperationDone;
+            this.onListSelectedIndexChanged = onSelectionChanged;
         }
 
         public void UpdateList()
@@ -39,11 +39,11 @@ namespace MiviLor.Controls
                         flagList.ImageSize = new Size(16, 14);
                     }
                     string countryName = TCSettings.V._Countries[i].Name;
-                    ListViewItem item1 = new ListViewItem(countryName);
+                    ListViewItem item = new ListViewItem(countryName);
                     // FlagID is used as an index into flagList, so it has to stay below the image
                     // count.
-                    item1.ImageIndex = TCSettings.V._Countries[i].FlagID;
-                    listViewCountry.Items.Add(item1);
+                    item.ImageIndex = TCSettings.V._Countries[i].FlagID;
+                    listViewCountry.Items.Add(item);
                     if (!String.IsNullOrEmpty(TCSettings.V.Country))
                     {
                         // Every country whose ID is a prefix of the stored Country gets selected.

@@ -36,8 +36,8 @@ namespace MiviLor.Framework
         {
             try
             {
-                SharpSerializer obj = new SharpSerializer();
-                obj.Serialize(file, settings);
+                SharpSerializer serializer = new SharpSerializer();
+                serializer.Serialize(file, settings);
                 return true;
             }
             catch (Exception ex)
@@ -67,8 +67,8 @@ namespace MiviLor.Framework
         {
             try
             {
-                SharpSerializer obj = new SharpSerializer();
-                settings = (Dictionary<int, object>)obj.Deserialize(file);
+                SharpSerializer serializer = new SharpSerializer();
+                settings = (Dictionary<int, object>)serializer.Deserialize(file);
                 return true;
             }
             catch (Exception ex)
@@ -86,8 +86,8 @@ namespace MiviLor.Framework
             {
                 if (System.IO.File.Exists(path))
                     System.IO.File.Delete(path);
-                SharpSerializer so = new SharpSerializer();
-                so.Serialize(path, obj);
+                SharpSerializer serializer = new SharpSerializer();
+                serializer.Serialize(path, obj);
                 return true;
             }
             catch (Exception)
@@ -100,8 +100,8 @@ namespace MiviLor.Framework
         {
             try
             {
-                SharpSerializer re = new SharpSerializer();
-                return re.Deserialize(path);
+                SharpSerializer serializer = new SharpSerializer();
+                return serializer.Deserialize(path);
             }
             catch (Exception)
             {

@@ -314,11 +314,11 @@ namespace MiviLor.Framework
             OnPopUpButtomPressed();
         }
 
-        public void OnOperationDone(object obj, EventArgs e)
+        public void OnOperationDone(object sender, EventArgs e)
         {
             // Does nothing when no handler is attached.
             if (operationDoneHandler != null)
-                operationDoneHandler(obj, e);
+                operationDoneHandler(sender, e);
         }
     }
 }

@@ -228,7 +228,7 @@ namespace MiviLor.Tools
 			#region Verify system variables
 			// These values are refreshed on every start and are not taken from the saved file, so
 			// they always describe the current device and build.
-			V.ExecutablePath = AppPath.ToString();
+			V.ExecutablePath = AppPath;
 			V.ServiceOperator = Microsoft.WindowsMobile.Status.SystemState.PhoneOperatorName;
 			V.Operative = Environment.OSVersion.ToString();
 			V.CurVersion = "2.00";
@@ -379,11 +379,11 @@ namespace MiviLor.Tools
 		{
 			if (!string.IsNullOrEmpty(V.DAServiceLogotype))
 			{
-				string imgURL1 = V.DAServiceLogotype;
-				string extension1 = imgURL1.Substring(imgURL1.Length - 4, 4);
+				string logoUrl = V.DAServiceLogotype;
+				string extension = logoUrl.Substring(logoUrl.Length - 4, 4);
 				// The logo setting is replaced with the value DownloadFile returns, so later calls
 				// see that value and not the original URL.
-				V.DAServiceLogotype = Web.DownloadFile(imgURL1, "DALogo" + extension1, true);
+				V.DAServiceLogotype = Web.DownloadFile(logoUrl, "DALogo" + extension, true);
 			}
 		}
 		#endregion

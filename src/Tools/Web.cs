@@ -98,17 +98,15 @@ namespace MiviLor.Tools
         /// </summary>
         public static string EncryptURLArgs(string args)
         {
-            string strUrl = args;
-
-            string[] list = strUrl.Split('&');
+            string[] parts = args.Split('&');
             StringBuilder sb = new StringBuilder();
-            for (int i = 0; i < list.Length; i++)
+            for (int i = 0; i < parts.Length; i++)
             {
                 // A part with no '=' gives IndexOf -1 and index 0, so the whole part becomes both
                 // name and value, e.g. "x" becomes "x=x".
-                string param = list[i].Split('=')[0];
-                int index = list[i].IndexOf('=') + 1;
-                string val = list[i].Substring(index, list[i].Length - index);
+                string param = parts[i].Split('=')[0];
+                int index = parts[i].IndexOf('=') + 1;
+                string val = parts[i].Substring(index, parts[i].Length - index);
 
                 val = HttpUtility.UrlEncode(val);
 
@@ -116,7 +114,7 @@ namespace MiviLor.Tools
                 sb.Append("=");
                 sb.Append(val);
 
-                if (i != list.Length - 1)
+                if (i != parts.Length - 1)
                 {
                     sb.Append("&");
                 }
@@ -152,17 +150,17 @@ namespace MiviLor.Tools
             string outPut = string.Empty;
             for (int i = 0; i < toEncode.Length; i++)
             {
-                string cA;
+                string encodedChar;
                 if (PosChain.IndexOf(ch[i]) != -1)
                 {
-                    cA = Convert.ToString(ch[i]);
+                    encodedChar = Convert.ToString(ch[i]);
                 }
                 else
                 {
-                    cA = Convert.ToString(ch[i]);
+                    encodedChar = Convert.ToString(ch[i]);
                     //Convert the string to its byte corresponding to the ASCII value
-                    byte[] byteArray = new byte[cA.Length];
-                    byteArray = Encoding.Default.GetBytes(cA);
+                    byte[] byteArray = new byte[encodedChar.Length];
+                    byteArray = Encoding.Default.GetBytes(encodedChar);
                     StringBuilder sb = new StringBuilder();
 
                     for (int ii = 0; ii < byteArray.Length; ii++)
@@ -174,18 +172,18 @@ namespace MiviLor.Tools
                     // digit and gets a leading 0.
                     if (sb.ToString().CompareTo("20") == 0)
                     {
-                        cA = "+";
+                        encodedChar = "+";
                     }
                     else if (sb.Length == 1)
                     {
-                        cA = "%0" + sb.ToString();
+                        encodedChar = "%0" + sb.ToString();
                     }
                     else
                     {
-                        cA = "%" + sb.ToString();
+                        encodedChar = "%" + sb.ToString();
                     }
                 }
-                outPut += cA;
+                outPut += encodedChar;
             }
 
             // The test uses > 0, so a match at position 0 is skipped. LastIndexOf picks the final
@@ -198,15 +196,15 @@ namespace MiviLor.Tools
 
                 // Throws if "&ssv_tel_cell=" is absent or comes before "&ssv_fn=". The replaced
                 // span reaches up to, but not including, that marker.
-                string strSubString = outPut.Substring(start, end - start);
-                string strSubString2 = strSubString.Replace("%2B", "%20");
+                string span = outPut.Substring(start, end - start);
+                string fixedSpan = span.Replace("%2B", "%20");
 
                 // Undoes the second escape of each '%' in the span; digits of the data stay.
-                strSubString2 = strSubString2.Replace("%25", "%");
+                fixedSpan = fixedSpan.Replace("%25", "%");
 
                 // Replace works on the whole string, so any identical copy of the span elsewhere
                 // changes too.
-                outPut = outPut.Replace(strSubString, strSubString2);
+                outPut = outPut.Replace(span, fixedSpan);
             }
 
 
@@ -216,11 +214,11 @@ namespace MiviLor.Tools
 
                 int end = outPut.LastIndexOf("&address=");
 
-                string strSubString = outPut.Substring(start, end - start);
+                string span = outPut.Substring(start, end - start);
                 // Matches only lowercase "%252b". Hex written by this method is uppercase, so the
                 // match depends on the case of the incoming text.
-                string strSubString2 = strSubString.Replace("%252b", "%2b");
-                outPut = outPut.Replace(strSubString, strSubString2);
+                string fixedSpan = span.Replace("%252b", "%2b");
+                outPut = outPut.Replace(span, fixedSpan);
             }
 
             return outPut;
@@ -384,14 +382,14 @@ namespace MiviLor.Tools
             }
 
             // Convert the string into a byte[]
-            byte[] asciiBytes = Encoding.UTF8.GetBytes(str);
+            byte[] utf8Bytes = Encoding.UTF8.GetBytes(str);
 
             // First pass - calculate space
             int nonAsciiCount = 0;
 
-            for (int i = 0; i < asciiBytes.Length; i++)
+            for (int i = 0; i < utf8Bytes.Length; i++)
             {
-                if (IsNonAsciiByte(asciiBytes[i]))
+                if (IsNonAsciiByte(utf8Bytes[i]))
                 {
                     nonAsciiCount++;
                 }
@@ -404,13 +402,13 @@ namespace MiviLor.Tools
             }
 
             // Second pass - encoding
-            byte[] encoded = new byte[asciiBytes.Length + (nonAsciiCount * 2)];
+            byte[] encoded = new byte[utf8Bytes.Length + (nonAsciiCount * 2)];
 
             int pos = 0;
 
-            for (int i = 0; i < asciiBytes.Length; i++)
+            for (int i = 0; i < utf8Bytes.Length; i++)
             {
-                byte b = asciiBytes[i];
+                byte b = utf8Bytes[i];
 
                 if (IsNonAsciiByte(b))
                 {

@@ -80,28 +80,28 @@ namespace MiviLor.Components.Auxiliaries
 				return;
 			}
 
-			StringBuilder sqlQuiery = new StringBuilder();
+			StringBuilder sqlQuery = new StringBuilder();
 
 			string filters = new RegularExpressions(this.xmlFilterResults).Extract("CALL_FILTER_LIST").Split(new char[] { '|' })[0];
 			XMLHelper xmlResponse = new XMLHelper(this.xmlFilterResults);
 
 			// NUMBER and DATE arrays are matched by index, so the reply must carry one date per
-			// number or auxDate[i] throws.
-			string[] aux = xmlResponse.ExtractArr("NUMBER");
-			string[] auxDate = xmlResponse.ExtractArr("DATE");
+			// number or dates[i] throws.
+			string[] numbers = xmlResponse.ExtractArr("NUMBER");
+			string[] dates = xmlResponse.ExtractArr("DATE");
 			
-			for (int i = 0; i < aux.Length; i++)
+			for (int i = 0; i < numbers.Length; i++)
 			{
-				if (!string.IsNullOrEmpty(aux[i]))
+				if (!string.IsNullOrEmpty(numbers[i]))
 				{
 					ListViewItem item = new ListViewItem();
-					item.Text = "[" + auxDate[i].Replace('-', '/') + "] " + aux[i];
-					item.Tag = aux[i];
+					item.Text = "[" + dates[i].Replace('-', '/') + "] " + numbers[i];
+					item.Tag = numbers[i];
 					listView.Items.Add(item);
 
 					// Quotes are doubled so a value holding an apostrophe still forms one SQL
 					// string literal.
-					sqlQuiery.Append("INSERT INTO [Filters] ([Date],[Number]) VALUES ('" + EscapeSql(auxDate[i]) + "','" + EscapeSql(aux[i]) + "'); ");
+					sqlQuery.Append("INSERT INTO [Filters] ([Date],[Number]) VALUES ('" + EscapeSql(dates[i]) + "','" + EscapeSql(numbers[i]) + "'); ");
 				}
 			}
 
@@ -111,7 +111,7 @@ namespace MiviLor.Components.Auxiliaries
 				// The cache is emptied before refilling, so it mirrors the last server list; a SQL
 				// error leaves it partly filled.
 				SQLHelper.Query("DELETE FROM [Filters] WHERE 1=1;");
-				foreach (string line in sqlQuiery.ToString().Split(new char[] { ';' }))
+				foreach (string line in sqlQuery.ToString().Split(new char[] { ';' }))
 				{
 					SQLHelper.Query(line);
 				}

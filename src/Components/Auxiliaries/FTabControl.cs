@@ -128,16 +128,16 @@ namespace MiviLor.Components.Auxiliaries
       outlookSession = new OutlookSession();
       for (int i = 0; i < outlookSession.Contacts.Items.Count; i++)
       {
-        Contact contactUpdate = outlookSession.Contacts.Items[i];
+        Contact contact = outlookSession.Contacts.Items[i];
 
 
         // A contact is treated as linked only when an FID value can be read from its notes; empty
         // or missing notes put it in the unlinked state.
-        string fid = new RegularExpressions(contactUpdate.Body).Extract("FID");
+        string fid = new RegularExpressions(contact.Body).Extract("FID");
         if (string.IsNullOrEmpty(fid))
-          unmatchesbtn.Add(new FakeListButtonItem(ImageType.Add, contactUpdate.FirstName + (string.IsNullOrEmpty(contactUpdate.MiddleName) ? "" : " " + contactUpdate.MiddleName) + (string.IsNullOrEmpty(contactUpdate.LastName) ? "" : " " + contactUpdate.LastName), "<mivilor><contact>" + contactUpdate.ItemId + "</contact></mivilor>"));
+          unmatchesbtn.Add(new FakeListButtonItem(ImageType.Add, contact.FirstName + (string.IsNullOrEmpty(contact.MiddleName) ? "" : " " + contact.MiddleName) + (string.IsNullOrEmpty(contact.LastName) ? "" : " " + contact.LastName), "<mivilor><contact>" + contact.ItemId + "</contact></mivilor>"));
         else
-          unmatchesbtn.Add(new FakeListButtonItem(ImageType.Change, contactUpdate.FirstName + (string.IsNullOrEmpty(contactUpdate.MiddleName) ? "" : " " + contactUpdate.MiddleName) + (string.IsNullOrEmpty(contactUpdate.LastName) ? "" : " " + contactUpdate.LastName), "<mivilor><contact>" + contactUpdate.ItemId + "</contact><fid>" + fid + "</fid></mivilor>"));
+          unmatchesbtn.Add(new FakeListButtonItem(ImageType.Change, contact.FirstName + (string.IsNullOrEmpty(contact.MiddleName) ? "" : " " + contact.MiddleName) + (string.IsNullOrEmpty(contact.LastName) ? "" : " " + contact.LastName), "<mivilor><contact>" + contact.ItemId + "</contact><fid>" + fid + "</fid></mivilor>"));
       }
 
       // CreateList runs on a worker thread, so list and label changes are marshalled to the UI
@@ -152,7 +152,7 @@ namespace MiviLor.Components.Auxiliaries
     {
       this.listViewContacts.Items.Clear();
 
-      System.DateTime antes = System.DateTime.Now;;
+      System.DateTime start = System.DateTime.Now;
 
       // Matched entries come first, then unmatched, and the list row index is expected to equal
       // the contact index in outlookSession.
@@ -170,8 +170,8 @@ namespace MiviLor.Components.Auxiliaries
         this.listViewContacts.Items.Add(item);
       }
 
-      TimeSpan antesMenosAgora = System.DateTime.Now.Subtract(antes);
-      Console.Write(antesMenosAgora);
+      TimeSpan elapsed = System.DateTime.Now.Subtract(start);
+      Console.Write(elapsed);
     }
 
     public XmlDocument xmlFacebook;
@@ -318,12 +318,12 @@ namespace MiviLor.Components.Auxiliaries
           // Set before Update so the backup code can tell this write comes from the app itself.
           BackUp.selfUpdate = true;
           contactUpdate.Update();
-          // Image 0 marks the row as linked; an aborted dialog sets it back to image 1.
-          listViewContacts.Items[lastClickedIndex].ImageIndex = 0;
+          // Change marks the row as linked; an aborted dialog sets it back to Add.
+          listViewContacts.Items[lastClickedIndex].ImageIndex = (int)ImageType.Change;
         }
         else
           if (selection.DialogResult == DialogResult.Abort)
-            listViewContacts.Items[lastClickedIndex].ImageIndex = 1;
+            listViewContacts.Items[lastClickedIndex].ImageIndex = (int)ImageType.Add;
       }
       else
       {
@@ -344,11 +344,11 @@ namespace MiviLor.Components.Auxiliaries
 
           BackUp.selfUpdate = true;
           contactUpdate.Update();
-          listViewContacts.Items[lastClickedIndex].ImageIndex = 0;
+          listViewContacts.Items[lastClickedIndex].ImageIndex = (int)ImageType.Change;
         }
         else
           if (selection.DialogResult == DialogResult.Abort)
-            listViewContacts.Items[lastClickedIndex].ImageIndex = 1;
+            listViewContacts.Items[lastClickedIndex].ImageIndex = (int)ImageType.Add;
       }
     }
 

@@ -514,8 +514,7 @@ namespace MiviLor.Components.Auxiliaries
                 if (rows.Length == 1)
                 {
                     // Load the FilterNumber component
-                    TCComponent component = TCComponentLoader.Get(typeof(FilterNumber).FullName);
-                    FilterNumber filterNumber = (FilterNumber)component;
+                    FilterNumber filterNumber = (FilterNumber)TCComponentLoader.Get(typeof(FilterNumber).FullName);
 
                     if (filterNumber.AddToFilters((string)rows[0].Values["Number"], true))
                     {
@@ -540,8 +539,7 @@ namespace MiviLor.Components.Auxiliaries
                 if (rows.Length == 1)
                 {
                     // Load the LocateNumberMap component
-                    TCComponent component = TCComponentLoader.Get(typeof(LocateNumberMap).FullName);
-                    LocateNumberMap componentMap = (LocateNumberMap)component;
+                    LocateNumberMap componentMap = (LocateNumberMap)TCComponentLoader.Get(typeof(LocateNumberMap).FullName);
                     
                     componentMap.ShowMap((string)rows[0].Values["Address"], (string)rows[0].Values["MapURL"]);
                 }
