@@ -774,9 +774,9 @@ namespace MiviLor
         private void listViewCountry_SelectedIndexChanged(object sender, EventArgs e)
         {
             int flagIndex = 0;
-                      Tools.Country CountryResult = 
+                      Tools.Country country = 
                           TCSettings.V._Countries[countryList.lvClickedIndex];
-                      flagIndex = CountryResult.FlagID;
+                      flagIndex = country.FlagID;
 
                       pictBoxCountry.Image = countryList.flagList.Images[flagIndex]; // Flag Picture
 

@@ -121,11 +121,11 @@ namespace MiviLor.Tests
 			Device.Hangup();
 			App.WaitFor(() => app.Server.CallLogs(id).Any(l => l.RedirectedFrom == "118100" && l.Timestamp.StartsWith(DateTime.Now.ToString("yyyy-MM-dd"))));
 
-			Assert.Equal(DAServiceRedirect.Redirect, TCSettings.V.DAServiceRedirect);
+			Assert.Equal(1, TCSettings.V.DAServiceRedirect);
 			Device.Dial("118700");
 			App.WaitFor(() => SystemState.PhoneCallCalling && (string)SystemState.GetValue(SystemProperty.PhoneCallerNumber) == "118118");
 			Device.Hangup();
-			TCSettings.V.DAServiceRedirect = DAServiceRedirect.Unclear;
+			TCSettings.V.DAServiceRedirect = 0;
 		}
 
 		[Fact]

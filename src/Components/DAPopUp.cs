@@ -45,7 +45,7 @@ namespace MiviLor.Components
             {
                 // The remembered choice is Redirect for Yes and NotRedirect for No. Nothing is
                 // stored when the box is cleared.
-                Tools.TCSettings.V.DAServiceRedirect = Tools.DAServiceRedirect.Redirect;
+                Tools.TCSettings.V.DAServiceRedirect = (int)Tools.DAServiceRedirect.Redirect;
             }
             this.DialogResult = DialogResult.Yes;
             Close();
@@ -55,7 +55,7 @@ namespace MiviLor.Components
         {
             if (this.checkRememeber.Checked)
             {
-                Tools.TCSettings.V.DAServiceRedirect = Tools.DAServiceRedirect.NotRedirect;
+                Tools.TCSettings.V.DAServiceRedirect = (int)Tools.DAServiceRedirect.NotRedirect;
             }
             this.DialogResult = DialogResult.No;
             Close();

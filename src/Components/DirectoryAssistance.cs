@@ -91,14 +91,14 @@ namespace MiviLor.Components
 
                 // Redirect ends the call and redirects without asking. Unclear ends it, plays a
                 // sound and asks. NotRedirect lets the call through.
-                if (TCSettings.V.DAServiceRedirect == DAServiceRedirect.Redirect)
+                if (TCSettings.V.DAServiceRedirect == (int)DAServiceRedirect.Redirect)
                 {
                     Phone.StopCurrentCall();
                     // The pause lets the ended call finish before the new one is dialled.
                     Thread.Sleep(1000);
                     RedirectCall();
                 }
-                else if (TCSettings.V.DAServiceRedirect == DAServiceRedirect.Unclear)
+                else if (TCSettings.V.DAServiceRedirect == (int)DAServiceRedirect.Unclear)
                 {
                     Phone.StopCurrentCall();
                     StartSecondTime = true;

@@ -320,16 +320,16 @@ namespace MiviLor.Components
             {
                 String regID = TCSettings.V.RegisterID;
                 Int32 trial = TCSettings.V.Trial;
-                Int32 sw = TCSettings.V.CurWidth;
-                Int32 sh = TCSettings.V.CurHeight;
+                Int32 screenWidth = TCSettings.V.CurWidth;
+                Int32 screenHeight = TCSettings.V.CurHeight;
                 String url = Web.RequestURL2 + Web.EncryptURLArgs(
                     "registerid=" + regID +
                     "&app=search" +
                     "&action=search" +
                     "&mix_search_string=" + nr +
                     "&address=" +
-                    "&screen_width=" + sw +
-                    "&screen_height=" + sh +
+                    "&screen_width=" + screenWidth +
+                    "&screen_height=" + screenHeight +
                     "&search_type=" + (int)lastProtocol +
                     "&trial=" + trial);
                 try

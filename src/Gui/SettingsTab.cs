@@ -406,7 +406,7 @@ namespace MiviLor.Gui
         {
             if (showFirstTime) return;
             // Clears the redirect on every toggle, on or off, before the new state is stored.
-            TCSettings.V.DAServiceRedirect = DAServiceRedirect.Unclear;
+            TCSettings.V.DAServiceRedirect = (int)DAServiceRedirect.Unclear;
             TCSettings.V.EnableDAService = cbEnableDA.Checked;
             if (TCSettings.V.EnableDAService)
             {

@@ -34,7 +34,7 @@ namespace MiviLor.Tools
 		public string DAServiceLogotype = string.Empty;
 		public string DAServiceRevisionID = string.Empty;
 		public bool DAServiceRevisionIDChanged;
-		public DAServiceRedirect DAServiceRedirect;
+		public int DAServiceRedirect;
 		public int DAServiceTriesToSendMultipleCallLog;
 
 		public string _RegisterID { get { return RegisterID; } set { RegisterID = value; } }
@@ -58,7 +58,7 @@ namespace MiviLor.Tools
 		public string _DAServiceLogotype { get { return DAServiceLogotype; } set { DAServiceLogotype = value; } }
 		public string _DAServiceRevisionID { get { return DAServiceRevisionID; } set { DAServiceRevisionID = value; } }
 		public bool _DAServiceRevisionIDChanged { get { return DAServiceRevisionIDChanged; } set { DAServiceRevisionIDChanged = value; } }
-		public DAServiceRedirect _DAServiceRedirect { get { return DAServiceRedirect; } set { DAServiceRedirect = value; } }
+		public int _DAServiceRedirect { get { return DAServiceRedirect; } set { DAServiceRedirect = value; } }
 		public int _DAServiceTriesToSendMultipleCallLog { get { return DAServiceTriesToSendMultipleCallLog; } set { DAServiceTriesToSendMultipleCallLog = value; } }
 
 		/// <summary>

@@ -350,9 +350,9 @@ namespace MiviLor.Tools
 			XMLHelper xmlResponse = new XMLHelper(response);	
 			V.DAServiceRevisionID=xmlResponse.Extract("REVISION_ID");//the da serivece's revision number
 
-			// Each fresh download of directory-assistance data resets the redirect count to 0
-			// before the settings are saved.
-			V.DAServiceRedirect = DAServiceRedirect.Unclear;//everytime Get da service data, the redirection will resume to 0
+			// Each fresh download of directory-assistance data resets the remembered redirect
+			// choice to Unclear before the settings are saved.
+			V.DAServiceRedirect = (int)DAServiceRedirect.Unclear;//everytime Get da service data, the redirection will resume to Unclear
 			xmlResponse.InitializeDAService();
 			Settings.Save(SettingsFile, V);
 		}

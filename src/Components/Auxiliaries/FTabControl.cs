@@ -301,18 +301,18 @@ namespace MiviLor.Components.Auxiliaries
         {
           // Takes the first friend whose NAME equals the chosen name exactly; with duplicate names
           // only the first is used.
-          XmlNodeList friend = xmlFacebook.SelectNodes("//MIVILOR/FACEBOOK/FRIEND[NAME = " + XPathLiteral(selection.FriendSelected) + "]");
-          XmlElement myElem = (XmlElement)friend[0];
+          XmlNodeList friends = xmlFacebook.SelectNodes("//MIVILOR/FACEBOOK/FRIEND[NAME = " + XPathLiteral(selection.FriendSelected) + "]");
+          XmlElement friendElement = (XmlElement)friends[0];
 
           // Empty notes get a whole new mivilor block; otherwise the facebook node is added to
           // the existing XML.
           if (string.IsNullOrEmpty(contactUpdate.Body))
-            contactUpdate.Body = "<mivilor><facebook><fid>" + myElem.GetElementsByTagName("FID")[0].InnerText + "</fid><picture>" + myElem.GetElementsByTagName("PICTURE")[0].InnerText + "</picture></facebook></mivilor>";
+            contactUpdate.Body = "<mivilor><facebook><fid>" + friendElement.GetElementsByTagName("FID")[0].InnerText + "</fid><picture>" + friendElement.GetElementsByTagName("PICTURE")[0].InnerText + "</picture></facebook></mivilor>";
           else
           {
-            MiviLor.Tools.XMLHelper iXml = new MiviLor.Tools.XMLHelper(contactUpdate.Body);
-            string contactFacebook = "<fid>" + myElem.GetElementsByTagName("FID")[0].InnerText + "</fid><picture>" + myElem.GetElementsByTagName("PICTURE")[0].InnerText + "</picture>";
-            contactUpdate.Body = iXml.AppendContactNode("facebook", contactFacebook);
+            MiviLor.Tools.XMLHelper xmlHelper = new MiviLor.Tools.XMLHelper(contactUpdate.Body);
+            string contactFacebook = "<fid>" + friendElement.GetElementsByTagName("FID")[0].InnerText + "</fid><picture>" + friendElement.GetElementsByTagName("PICTURE")[0].InnerText + "</picture>";
+            contactUpdate.Body = xmlHelper.AppendContactNode("facebook", contactFacebook);
           }
 
           // Set before Update so the backup code can tell this write comes from the app itself.
@@ -330,16 +330,16 @@ namespace MiviLor.Components.Auxiliaries
         SelectFacebookFriend selection = new SelectFacebookFriend(contactUpdate, fid, this);
         if (selection.ShowDialog() == DialogResult.OK)
         {
-          XmlNodeList friend = xmlFacebook.SelectNodes("//MIVILOR/FACEBOOK/FRIEND[NAME = " + XPathLiteral(selection.FriendSelected) + "]");
-          XmlElement myElem = (XmlElement)friend[0];
+          XmlNodeList friends = xmlFacebook.SelectNodes("//MIVILOR/FACEBOOK/FRIEND[NAME = " + XPathLiteral(selection.FriendSelected) + "]");
+          XmlElement friendElement = (XmlElement)friends[0];
 
           if (string.IsNullOrEmpty(contactUpdate.Body))
-            contactUpdate.Body = "<mivilor><facebook><fid>" + myElem.GetElementsByTagName("FID")[0].InnerText + "</fid><picture>" + myElem.GetElementsByTagName("PICTURE")[0].InnerText + "</picture></facebook></mivilor>";
+            contactUpdate.Body = "<mivilor><facebook><fid>" + friendElement.GetElementsByTagName("FID")[0].InnerText + "</fid><picture>" + friendElement.GetElementsByTagName("PICTURE")[0].InnerText + "</picture></facebook></mivilor>";
           else
           {
-            MiviLor.Tools.XMLHelper iXml = new MiviLor.Tools.XMLHelper(contactUpdate.Body);
-            string contactFacebook = "<fid>" + myElem.GetElementsByTagName("FID")[0].InnerText + "</fid><picture>" + myElem.GetElementsByTagName("PICTURE")[0].InnerText + "</picture>";
-            contactUpdate.Body = iXml.AppendContactNode("facebook", contactFacebook);
+            MiviLor.Tools.XMLHelper xmlHelper = new MiviLor.Tools.XMLHelper(contactUpdate.Body);
+            string contactFacebook = "<fid>" + friendElement.GetElementsByTagName("FID")[0].InnerText + "</fid><picture>" + friendElement.GetElementsByTagName("PICTURE")[0].InnerText + "</picture>";
+            contactUpdate.Body = xmlHelper.AppendContactNode("facebook", contactFacebook);
           }
 
           BackUp.selfUpdate = true;

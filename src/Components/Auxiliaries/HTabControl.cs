@@ -581,7 +581,7 @@ namespace MiviLor.Components.Auxiliaries
                 if (rows.Length == 1 && (Int32)rows[0].Values["Founded"] != 0)
                 {
                     // Open Outlook
-                    OutlookSession os = new OutlookSession();
+                    OutlookSession session = new OutlookSession();
                     // Search the desired contact
                     Contact findContact = new Contact();
                     bool hasEntry = false;
@@ -590,9 +590,9 @@ namespace MiviLor.Components.Auxiliaries
                     // The scan stops at the first Outlook contact whose mobile, home or business
                     // number matches the text exactly, in that priority; formatting differences
                     // such as spaces or a country prefix give no match.
-                    for (Int32 i = 0; i < os.Contacts.Items.Count; i++)
+                    for (Int32 i = 0; i < session.Contacts.Items.Count; i++)
                     {
-                        Contact tmpContact = os.Contacts.Items[i];
+                        Contact tmpContact = session.Contacts.Items[i];
                         // If the number of the
                         // contact found is the same
                         // as the number searched,
@@ -637,7 +637,7 @@ namespace MiviLor.Components.Auxiliaries
                     response.FoundResult = true;
 
                     PhoneNumberSearch numberSearch = (PhoneNumberSearch)TCComponentLoader.Get(typeof(PhoneNumberSearch).FullName);
-                    numberSearch.UpdateContact(response, findContact, foundIndex, os, hasEntry, updateType);
+                    numberSearch.UpdateContact(response, findContact, foundIndex, session, hasEntry, updateType);
 
                     TCShowDialog.Instance.ShowDialog("MiviLor", L.e("Contact saved"),
                         String.IsNullOrEmpty(response.Contact.Name) ? response.Contact.Number : response.Contact.Name);
